@@ -1,0 +1,67 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GolemFaceDisplayer : MonoBehaviour
+{
+    public Image container;
+    public Sprite angryFace;
+    public Sprite happyFace;
+    public Sprite neutralFace;
+    public Sprite sadFace;
+
+    private RageHolder _rage;
+    private Health _playerHealth;
+
+    public void Start()
+    {
+        _rage = Player.Current.rageHolder;
+        _playerHealth = Player.Current.GetComponent<Health>();
+
+        _playerHealth.onHealthChanged.AddListener(OnValueChanged);
+        _rage.onRageChanged.AddListener(OnValueChanged);
+    }
+
+    /// <summary>
+    /// The value argument is ignored; both the health and rage sources are read again, so either
+    /// event updates the face.
+    /// </summary>
+    private void OnValueChanged(float value)
+    {
+        float health = _playerHealth.CurrentHealth;
+        float rage = _rage.RageAmount;
+
+        // Full rage, exactly 100, overrides health. The other thresholds use 0.8 and 0.5, so
+        // health and rage appear to be on different scales.
+        if (rage == 100)
+        {
+            container.sprite = angryFace;
+        }
+        else if (health >= 0.8)
+        {
+            container.sprite = happyFace;
+        }
+        else if (health < 0.8 && rage >= 0.5)
+        {
+            container.sprite = neutralFace;
+        }
+        else
+        {
+            container.sprite = sadFace;
+        }
+    }
+
+    /// <summary>
+    /// Removes the listeners because the player components can outlive this UI.
+    /// </summary>
+    public void OnDestroy()
+    {
+        if (_playerHealth != null)
+        {
+            _playerHealth.onHealthChanged.RemoveListener(OnValueChanged);
+        }
+        if (_rage != null)
+        {
+            _rage.onRageChanged.RemoveListener(OnValueChanged);
+        }
+    }
+}

@@ -1,0 +1,132 @@
+using UnityEngine;
+
+/// <summary>
+/// Checks on a timer whether the object stands on a collider tagged "Ground" and mirrors the result
+/// to the animator.
+/// </summary>
+public class GroundTest : MonoBehaviour
+{
+    public float raycastLength = 0.2f;
+    public UnityEngine.Animator animator;
+    public LayerMask whatIsGround;
+    public BoolEvent onIsOnGroundChanged = new BoolEvent();
+    public float testsPerSec = 3f;
+
+    private Transform cacheTransform;
+    private float testsFrequency = 1f;
+    private bool _isOnGround;
+    private float timer = 0f;
+    private int m_AnimIsOnGroundHash;
+
+    public LayerMask WhatIsGround
+    {
+        get
+        {
+            return this.whatIsGround;
+        }
+    }
+
+    public bool IsOnGround
+    {
+        get
+        {
+            return this._isOnGround;
+        }
+    }
+
+    public float TestsFrequency
+    {
+        get
+        {
+            return this.testsFrequency;
+        }
+        set
+        {
+            this.testsFrequency = value;
+        }
+    }
+
+    public bool TestsEnabled
+    {
+        get;
+        set;
+    }
+
+    private void Awake()
+    {
+        this.cacheTransform = transform;
+        // Turns the 1-second base into a test interval; example: 3 tests per second gives about
+        // 0.333 s.
+        this.testsFrequency /= this.testsPerSec;
+        this.m_AnimIsOnGroundHash = UnityEngine.Animator.StringToHash("isOnGround");
+    }
+
+    private void OnStart()
+    {
+        this._isOnGround = this.animator.GetBool(this.m_AnimIsOnGroundHash);
+    }
+
+    private void Update()
+    {
+        // TestsEnabled defaults to false, so nothing is tested until a caller turns it on.
+        if (!this.TestsEnabled)
+        {
+            return;
+        }
+        if (this.testsFrequency > 0f)
+        {
+            this.timer -= Time.deltaTime;
+            if (this.timer > 0f)
+            {
+                return;
+            }
+            this.timer = this.testsFrequency;
+        }
+        this.CheckGroundRaycast();
+    }
+
+    public void CheckGroundRaycast()
+    {
+        var startOffset = 0.1f;
+        var origin = this.cacheTransform.position;
+        origin.y += startOffset;
+
+        Debug.DrawLine(origin, this.cacheTransform.position + (-Vector3.up) * (raycastLength + startOffset), Color.white, 0.5f);
+        RaycastHit hit;
+        // The ray starts 0.1 above the pivot and is lengthened by the same amount, so it still
+        // reaches raycastLength below the pivot.
+        bool raycastHit = Physics.Raycast(origin, -Vector3.up, out hit, raycastLength + startOffset, (int)this.whatIsGround);
+        // The hit must be on a ground layer and also carry the "Ground" tag.
+        bool currentlyOnGround = raycastHit && hit.collider.CompareTag("Ground");
+        this.SetIsOnGround(currentlyOnGround);
+    }
+
+    /// <summary>
+    /// The event fires only on change, but the animator bool is written on every call.
+    /// </summary>
+    public void SetIsOnGround(bool isOnGround)
+    {
+        if (isOnGround != this._isOnGround)
+        {
+            this.onIsOnGroundChanged.Invoke(isOnGround);
+            this._isOnGround = isOnGround;
+        }
+        if (this.animator.isActiveAndEnabled)
+        {
+            this.animator.SetBool(this.m_AnimIsOnGroundHash, isOnGround);
+        }
+    }
+
+    /// <summary>
+    /// Overrides the countdown until the next timed test.
+    /// </summary>
+    public void SetNextTestDelay(float time)
+    {
+        this.timer = time;
+    }
+
+    public void TestNow()
+    {
+        this.CheckGroundRaycast();
+    }
+}

@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using UnityEngine;
+using MainMenu;
+
+public class LevelLeaderboards : MonoBehaviour
+{
+    private readonly SocialManager _socialManager;
+    private readonly Dictionary<int, string> _leaderboards;
+
+    public LevelLeaderboards(SocialManager socialManager)
+    {
+        _socialManager = socialManager;
+        _leaderboards = new Dictionary<int, string>();
+    }
+
+    public void RegisterLeaderboard(string id, int value)
+    {
+        _leaderboards.Add(value, id);
+    }
+
+    /// <summary>
+    /// Posts this level's best time in milliseconds, but only for levels that have a registered
+    /// leaderboard.
+    /// </summary>
+    public void OnLevelCompleted(int value)
+    {
+        string leaderboardId;
+        if (_leaderboards.TryGetValue(value, out leaderboardId))
+        {
+            DataManager.LevelData levelData = DataManager.GetLevelData(value);
+            _socialManager.UpdateLeaderboard(leaderboardId, (long)(levelData.BestTime * 1000f));
+        }
+    }
+}

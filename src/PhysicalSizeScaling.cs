@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class PhysicalSizeScaling : MonoBehaviour
+{
+    #region Inspector
+    public int referenceDpi;
+    #endregion
+
+    #region Unity methods
+    void Start()
+    {
+        // Only ever shrinks: 160 dpi against a reference of 320 halves the scale, while denser
+        // screens keep 1.
+        var scale = Mathf.Min(Screen.dpi / referenceDpi, 1f);
+        transform.localScale *= scale;
+    }
+    #endregion
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Renderer))]
+public class RendererSortingLayer : MonoBehaviour
+{
+
+}

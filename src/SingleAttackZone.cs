@@ -1,0 +1,58 @@
+using UnityEngine;
+
+/// <summary>
+/// While the player is inside, this zone is registered as the player's single attack zone and
+/// rolling is blocked. Exit clears the zone and restores rolling.
+/// </summary>
+public class SingleAttackZone : MonoBehaviour
+{
+    public string attackName;
+    public bool hold;
+
+    private void OnTriggerEnter(Collider collider)
+    {
+        if (!collider.CompareTag("Player"))
+        {
+            return;
+        }
+
+        CharacterAttackUserControl control = FindAttackControl(collider);
+        if (control != null)
+        {
+            control.SingleAttackZone = this;
+        }
+
+        TrySetCanRollValue(collider, false);
+    }
+
+    private void OnTriggerExit(Collider collider)
+    {
+        if (!collider.CompareTag("Player"))
+        {
+            return;
+        }
+
+        CharacterAttackUserControl control = FindAttackControl(collider);
+        if (control != null)
+        {
+            // Clears whichever zone is registered, even one that entered after this zone.
+            control.SingleAttackZone = null;
+        }
+
+        TrySetCanRollValue(collider, true);
+    }
+
+    private void TrySetCanRollValue(Collider collider, bool value)
+    {
+        CharacterUserControl control = collider.GetComponentInChildren<CharacterUserControl>();
+        if (control != null)
+        {
+            control.canRoll = value;
+        }
+    }
+
+    private CharacterAttackUserControl FindAttackControl(Collider collider)
+    {
+        return collider.GetComponentInChildren<CharacterAttackUserControl>();
+    }
+}
