@@ -107,6 +107,7 @@ public class SocialManager : MonoBehaviour
         holdPunchedAchievements.RegisterAchievements("grp.HoldPunch50", 50);
         holdPunchedAchievements.RegisterAchievements("grp.HoldPunch200", 200);
         holdPunchedAchievements.RegisterAchievements("grp.HoldPunch500", 500);
+        _incrementalAchievements.AddRange(new[] { burnedAchievements, punchedAchievements, stunnedAchievements, holdPunchedAchievements });
 
         var diedAchievements = new IncrementalAchievements(this);
         StatsTracker.OnPlayerDiedEvent += diedAchievements.ReceiveIncrement;
@@ -195,7 +196,7 @@ public class SocialManager : MonoBehaviour
         zone.RegisterLeaderboard("grp.Zone7", 7);
 
         var global = new GlobalLeaderboard(this, "grp.Globala");
-        StatsTracker.OnLevelCompletedEvent += zone.OnLevelCompleted;
+        StatsTracker.OnLevelCompletedEvent += global.OnLevelCompleted;
     }
 
     void SetupAndroid()
@@ -234,6 +235,7 @@ public class SocialManager : MonoBehaviour
         holdPunchedAchievements.RegisterAchievements("PLAY_GAMES_ACHIEVEMENT_ID_18", 50);
         holdPunchedAchievements.RegisterAchievements("PLAY_GAMES_ACHIEVEMENT_ID_19", 200);
         holdPunchedAchievements.RegisterAchievements("PLAY_GAMES_ACHIEVEMENT_ID_20", 500);
+        _incrementalAchievements.AddRange(new[] { burnedAchievements, punchedAchievements, stunnedAchievements, holdPunchedAchievements });
 
         var diedAchievements = new IncrementalAchievements(this);
         StatsTracker.OnPlayerDiedEvent += diedAchievements.ReceiveIncrement;
@@ -322,6 +324,6 @@ public class SocialManager : MonoBehaviour
         zone.RegisterLeaderboard("PLAY_GAMES_LEADERBOARD_ID_61", 7);
 
         var global = new GlobalLeaderboard(this, "PLAY_GAMES_LEADERBOARD_ID_62");
-        StatsTracker.OnLevelCompletedEvent += zone.OnLevelCompleted;
+        StatsTracker.OnLevelCompletedEvent += global.OnLevelCompleted;
     }
 }

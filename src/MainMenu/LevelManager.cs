@@ -167,7 +167,7 @@ namespace MainMenu
 
             DataManager.Save();
 
-            GameEvents.onGameResumed();
+            GameEvents.onGameResumed.Invoke();
 
             // Restored here because a pause panel or game over may have left timeScale at 0.
             Time.timeScale = 1;
@@ -325,7 +325,7 @@ namespace MainMenu
         public void OnContinueGameOver()
         {
             DataManager.Save();
-            GameEvents.onGameResumed();
+            GameEvents.onGameResumed.Invoke();
 
             Time.timeScale = 1;
             UnloadCurrentLevel();
@@ -353,7 +353,7 @@ namespace MainMenu
 
         public void ShowPausePanel()
         {
-            GameEvents.onGamePaused();
+            GameEvents.onGamePaused.Invoke();
             pausePanel.SetActive(true);
             // Setting timeScale to 0 freezes the level; OnResumeGame and the exit paths put it
             // back to 1.
@@ -363,7 +363,7 @@ namespace MainMenu
 
         public void OnResumeGame()
         {
-            GameEvents.onGameResumed();
+            GameEvents.onGameResumed.Invoke();
             pausePanel.SetActive(false);
             Time.timeScale = 1;
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Player = MainMenu.Player;
 
 namespace Tutorial
 {
@@ -63,7 +62,7 @@ namespace Tutorial
 
         private bool IsTutorialActive()
         {
-            var level = MainMenu.LevelProgressionSceneTraveler.LevelData;
+            var level = LevelProgressionSceneTraveler.LevelData;
             // A tutorial applies when tutorials are enabled, when no level data exists, or on the
             // first attempt after the level's first completion.
             return DataManager.IsTutorialsEnabled() || level == null || (level.FirstDone && level.Attempts == 1);

@@ -51,13 +51,13 @@ namespace Tutorial
             if (IsTutorialActive())
             {
                 // Grab stays locked until a grab trigger is entered.
-                MainMenu.Player.Current.GolemConfig.grabAttack.unlocked = false;
+                Player.Current.GolemConfig.grabAttack.unlocked = false;
             }
         }
 
         private bool IsTutorialActive()
         {
-            var level = MainMenu.LevelProgressionSceneTraveler.LevelData;
+            var level = LevelProgressionSceneTraveler.LevelData;
             return DataManager.IsTutorialsEnabled() || level == null || (level.FirstDone && level.Attempts == 1);
         }
 
@@ -67,7 +67,7 @@ namespace Tutorial
             {
                 return;
             }
-            MainMenu.Player.Current.GolemConfig.grabAttack.unlocked = true;
+            Player.Current.GolemConfig.grabAttack.unlocked = true;
             _isInTutorial = true;
             filterDisplayer.ShowGrabFilter(golemTransform, targetForGrab);
             SlowdownTime();

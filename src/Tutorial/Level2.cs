@@ -35,7 +35,7 @@ namespace Tutorial
 
         public void Awake()
         {
-            var level = MainMenu.LevelProgressionSceneTraveler.LevelData;
+            var level = LevelProgressionSceneTraveler.LevelData;
             if (DataManager.IsTutorialsEnabled() || level == null || (level.FirstDone && level.Attempts == 1))
             {
                 attackUserControl.onNewAttack.AddListener(OnAttack);

@@ -39,7 +39,7 @@ namespace Tutorial
 
         private bool IsTutorialActive()
         {
-            var level = MainMenu.LevelProgressionSceneTraveler.LevelData;
+            var level = LevelProgressionSceneTraveler.LevelData;
             return DataManager.IsTutorialsEnabled() || level == null || (level.FirstDone && level.Attempts == 1);
         }
 

@@ -1,0 +1,57 @@
+using UnityEngine;
+
+/// <summary>
+/// The gameplay camera and its follow.
+/// </summary>
+public class CameraManager : Singleton<CameraManager>
+{
+    [SerializeField]
+    private Camera m_Camera;
+
+    [SerializeField]
+    private CameraFollow m_CameraFollow;
+
+    private bool m_IsCinematicMode;
+
+    /// <summary>
+    /// In cinematic mode the follow keeps its cinematic offset.
+    /// </summary>
+    public bool IsCinematicMode
+    {
+        get { return m_IsCinematicMode; }
+        set
+        {
+            m_IsCinematicMode = value;
+            if (m_CameraFollow != null)
+            {
+                m_CameraFollow.cinematic = value;
+            }
+        }
+    }
+
+    public Transform Transform
+    {
+        get
+        {
+            if (m_Camera == null)
+            {
+                m_Camera = Camera.main;
+            }
+            return m_Camera != null ? m_Camera.transform : transform;
+        }
+    }
+
+    public CameraFollow CameraFollow
+    {
+        get { return m_CameraFollow; }
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        if (m_CameraFollow == null)
+        {
+            m_CameraFollow = GetComponentInChildren<CameraFollow>();
+        }
+    }
+}

@@ -1,0 +1,5 @@
+public enum GameEventId
+{
+    HideEquippedTrinket,
+    HideHealthBar
+}

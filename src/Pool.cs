@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The pool of one prefab. Instances are made on demand, up to maxCount.
+/// </summary>
+public class Pool
+{
+    /// <summary>
+    /// Most instances this pool makes; GetObject returns null once all are in use.
+    /// </summary>
+    public int maxCount = 20;
+
+    private readonly GameObject m_Prefab;
+    private readonly List<GameObject> m_Instances = new List<GameObject>();
+    private readonly List<GameObject> m_Free = new List<GameObject>();
+
+    public Pool(GameObject prefab)
+    {
+        m_Prefab = prefab;
+    }
+
+    /// <summary>
+    /// A free instance, activated, or a new one while under maxCount; null otherwise.
+    /// </summary>
+    public GameObject GetObject()
+    {
+        // Instances destroyed with their scene are forgotten.
+        m_Instances.RemoveAll(IsDestroyed);
+        m_Free.RemoveAll(IsDestroyed);
+
+        GameObject go;
+        if (m_Free.Count > 0)
+        {
+            go = m_Free[m_Free.Count - 1];
+            m_Free.RemoveAt(m_Free.Count - 1);
+        }
+        else if (m_Instances.Count < maxCount)
+        {
+            go = (GameObject)Object.Instantiate(m_Prefab);
+            Pooled pooled = go.GetComponent<Pooled>();
+            if (pooled == null)
+            {
+                pooled = go.AddComponent<Pooled>();
+            }
+            pooled.Pool = this;
+            m_Instances.Add(go);
+        }
+        else
+        {
+            return null;
+        }
+        go.SetActive(true);
+        return go;
+    }
+
+    /// <summary>
+    /// Deactivates the instance and makes it free again.
+    /// </summary>
+    public void PutObject(GameObject go)
+    {
+        go.SetActive(false);
+        if (!m_Free.Contains(go))
+        {
+            m_Free.Add(go);
+        }
+    }
+
+    private static bool IsDestroyed(GameObject go)
+    {
+        return go == null;
+    }
+}

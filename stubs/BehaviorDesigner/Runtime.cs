@@ -1,0 +1,254 @@
+// Stand-in for Behavior Designer's runtime (Opsive package, not available here): shared variables and a tree running its tasks in sequence.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using BehaviorDesigner.Runtime.Tasks;
+
+namespace BehaviorDesigner.Runtime
+{
+    public abstract class SharedVariable
+    {
+        public string Name { get; set; }
+        public abstract object GetValue();
+        public abstract void SetValue(object value);
+        internal SharedVariable Copy() { return (SharedVariable)MemberwiseClone(); }
+    }
+
+    public abstract class SharedVariable<T> : SharedVariable
+    {
+        public T Value { get; set; }
+        public override object GetValue() { return Value; }
+        public override void SetValue(object value) { Value = value == null ? default(T) : (T)value; }
+        public override string ToString() { return Name + " = " + Value; }
+    }
+
+    public class SharedBool : SharedVariable<bool> { public static implicit operator SharedBool(bool value) { return new SharedBool { Value = value }; } }
+    public class SharedFloat : SharedVariable<float> { public static implicit operator SharedFloat(float value) { return new SharedFloat { Value = value }; } }
+    public class SharedVector3 : SharedVariable<Vector3> { public static implicit operator SharedVector3(Vector3 value) { return new SharedVector3 { Value = value }; } }
+    public class SharedGameObject : SharedVariable<GameObject> { public static implicit operator SharedGameObject(GameObject value) { return new SharedGameObject { Value = value }; } }
+    public class SharedTransform : SharedVariable<Transform> { public static implicit operator SharedTransform(Transform value) { return new SharedTransform { Value = value }; } }
+
+    /// <summary>
+    /// Holds named variables and a list of tasks run in sequence: a Success moves to the next task, a Failure ends the
+    /// pass, and a new pass starts on the next frame. Tasks' SharedVariable fields that carry a Name are bound to the
+    /// tree's variable of that name (the first task to bring a name provides the variable).
+    /// </summary>
+    public class BehaviorTree : MonoBehaviour
+    {
+        public bool startWhenEnabled = true;
+        public List<Task> tasks = new List<Task>();
+
+        private Dictionary<string, SharedVariable> m_Variables = new Dictionary<string, SharedVariable>();
+        private bool m_Started, m_Awoken, m_Running, m_Paused, m_Entered;
+        private int m_Index;
+
+        public bool IsRunning { get { return m_Running && !m_Paused; } }
+
+        public void AddTask(Task task)
+        {
+            task.Owner = this;
+            tasks.Add(task);
+            if (m_Awoken)
+            {
+                Bind();
+                task.OnAwake();
+            }
+        }
+
+        public SharedVariable GetVariable(string name)
+        {
+            SharedVariable variable;
+            return m_Variables.TryGetValue(name, out variable) ? variable : null;
+        }
+
+        public void SetVariable(string name, SharedVariable variable)
+        {
+            variable.Name = name;
+            m_Variables[name] = variable;
+            if (m_Awoken)
+                Bind();
+        }
+
+        public void SetVariableValue(string name, object value)
+        {
+            SharedVariable variable = GetVariable(name);
+            if (variable == null)
+            {
+                if (value is bool) variable = new SharedBool();
+                else if (value is float) variable = new SharedFloat();
+                else if (value is Vector3) variable = new SharedVector3();
+                else if (value is Transform) variable = new SharedTransform();
+                else if (value == null || value is GameObject) variable = new SharedGameObject();
+                else throw new ArgumentException("No shared variable type for " + value.GetType());
+                SetVariable(name, variable);
+            }
+            variable.SetValue(value);
+        }
+
+        /// <summary>Points every task's named SharedVariable fields at the tree's variables; fills unset ones.</summary>
+        public void Bind()
+        {
+            foreach (Task task in tasks)
+            {
+                task.Owner = this;
+                foreach (FieldInfo field in SharedFields(task))
+                {
+                    SharedVariable variable = (SharedVariable)field.GetValue(task);
+                    if (variable == null)
+                        field.SetValue(task, Activator.CreateInstance(field.FieldType));
+                    else if (!string.IsNullOrEmpty(variable.Name))
+                    {
+                        SharedVariable treeVariable = GetVariable(variable.Name);
+                        if (treeVariable == null)
+                            m_Variables[variable.Name] = variable;
+                        else
+                            field.SetValue(task, treeVariable);
+                    }
+                }
+            }
+        }
+
+        public void EnableBehavior()
+        {
+            if (m_Paused)
+            {
+                m_Paused = false;
+                if (m_Entered)
+                    tasks[m_Index].OnPause(false);
+                return;
+            }
+            if (m_Running)
+                return;
+            if (!m_Awoken)
+            {
+                Bind();
+                m_Awoken = true;
+                foreach (Task task in tasks.ToArray())
+                    task.OnAwake();
+            }
+            m_Running = true;
+            m_Index = 0;
+            m_Entered = false;
+        }
+
+        public void DisableBehavior(bool pause = false)
+        {
+            if (!m_Running)
+                return;
+            if (pause)
+            {
+                if (!m_Paused && m_Entered)
+                    tasks[m_Index].OnPause(true);
+                m_Paused = true;
+                return;
+            }
+            EndCurrent();
+            m_Running = false;
+            m_Paused = false;
+        }
+
+        public void Restart()
+        {
+            if (!m_Running)
+            {
+                EnableBehavior();
+                return;
+            }
+            EndCurrent();
+            m_Index = 0;
+        }
+
+        private void EndCurrent()
+        {
+            if (!m_Entered)
+                return;
+            m_Entered = false;
+            tasks[m_Index].OnEnd();
+        }
+
+        private static IEnumerable<FieldInfo> SharedFields(Task task)
+        {
+            foreach (FieldInfo field in task.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+                if (typeof(SharedVariable).IsAssignableFrom(field.FieldType))
+                    yield return field;
+        }
+
+        private void Awake()
+        {
+            // A copy made by Instantiate still holds the original's tasks and variables: give it its own.
+            if (m_Variables == null)
+                m_Variables = new Dictionary<string, SharedVariable>();
+            if (tasks == null || tasks.Count == 0 || tasks[0].Owner == this)
+                return;
+            Dictionary<SharedVariable, SharedVariable> copies = new Dictionary<SharedVariable, SharedVariable>();
+            Func<SharedVariable, SharedVariable> copyOf = v =>
+            {
+                SharedVariable c;
+                if (!copies.TryGetValue(v, out c))
+                    copies[v] = c = v.Copy();
+                return c;
+            };
+            Dictionary<string, SharedVariable> variables = new Dictionary<string, SharedVariable>();
+            foreach (KeyValuePair<string, SharedVariable> pair in m_Variables)
+                variables[pair.Key] = copyOf(pair.Value);
+            m_Variables = variables;
+            List<Task> copied = new List<Task>();
+            foreach (Task task in tasks)
+            {
+                Task c = task.Copy();
+                c.Owner = this;
+                foreach (FieldInfo field in SharedFields(c))
+                    if (field.GetValue(c) != null)
+                        field.SetValue(c, copyOf((SharedVariable)field.GetValue(c)));
+                copied.Add(c);
+            }
+            tasks = copied;
+            m_Awoken = m_Running = m_Paused = m_Entered = false;
+            m_Index = 0;
+        }
+
+        private void Start()
+        {
+            m_Started = true;
+            if (startWhenEnabled)
+                EnableBehavior();
+        }
+
+        private void OnEnable()
+        {
+            if (m_Started && startWhenEnabled)
+                EnableBehavior();
+        }
+
+        private void OnDisable()
+        {
+            DisableBehavior();
+        }
+
+        private void Update()
+        {
+            if (!m_Running || m_Paused)
+                return;
+            while (m_Index < tasks.Count)
+            {
+                Task task = tasks[m_Index];
+                if (!m_Entered)
+                {
+                    m_Entered = true;
+                    task.OnStart();
+                }
+                TaskStatus status = task.OnUpdate();
+                // The task may have restarted, paused or stopped the tree meanwhile.
+                if (status == TaskStatus.Running || !m_Entered || !m_Running || m_Paused)
+                    return;
+                m_Entered = false;
+                task.OnEnd();
+                if (status == TaskStatus.Failure)
+                    break;
+                m_Index++;
+            }
+            m_Index = 0;
+        }
+    }
+}

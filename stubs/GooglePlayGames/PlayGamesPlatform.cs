@@ -1,0 +1,23 @@
+// Stand-in for the Google Play Games plugin (not available here): no network; achievement steps are printed and succeed.
+using System;
+
+namespace GooglePlayGames
+{
+    public class PlayGamesPlatform
+    {
+        public static PlayGamesPlatform Instance { get; } = new PlayGamesPlatform();
+
+        public static void Activate() { }
+
+        public void IncrementAchievement(string achievementID, int steps, Action<bool> callback)
+        {
+            Console.WriteLine($"achievement {achievementID} {steps}");
+            callback?.Invoke(true);
+        }
+    }
+}
+
+namespace GooglePlayGames.BasicApi
+{
+    internal enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+}

@@ -1,0 +1,79 @@
+// Stand-in for UnityEngine's Animator, legacy Animation and AnimationClip (Unity engine, not available here): parameters and played states are kept, no state machine runs.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+
+    public class AnimationClip : Object
+    {
+        // Settable so the host can give placeholder clips a length.
+        public float length { get; set; }
+    }
+
+    public class Animator : Behaviour
+    {
+        private readonly Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
+        private readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
+        private readonly Dictionary<int, int> m_Ints = new Dictionary<int, int>();
+
+        public float speed = 1f;
+        public AnimatorUpdateMode updateMode;
+        public bool isInitialized { get { return true; } }
+
+        // Stand-in only: the state last asked for with Play.
+        public string playedState;
+
+        // FNV-1a over the characters: the same name always gives the same hash.
+        public static int StringToHash(string name)
+        {
+            unchecked
+            {
+                uint h = 2166136261;
+                foreach (char c in name) { h ^= c; h *= 16777619; }
+                return (int)h;
+            }
+        }
+
+        public void Play(string stateName) { playedState = stateName; }
+
+        // A trigger is a bool that stays set until reset (no state machine consumes it), so GetBool reads it.
+        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+        public void SetTrigger(int id) { m_Bools[id] = true; }
+        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
+        public void ResetTrigger(int id) { m_Bools[id] = false; }
+
+        public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
+        public void SetBool(int id, bool value) { m_Bools[id] = value; }
+        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
+        public bool GetBool(int id) { bool v; return m_Bools.TryGetValue(id, out v) && v; }
+
+        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
+        public void SetFloat(int id, float value) { m_Floats[id] = value; }
+        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
+        public float GetFloat(int id) { float v; m_Floats.TryGetValue(id, out v); return v; }
+
+        public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
+        public void SetInteger(int id, int value) { m_Ints[id] = value; }
+        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
+        public int GetInteger(int id) { int v; m_Ints.TryGetValue(id, out v); return v; }
+    }
+
+    // Legacy animation: playing lasts the clip's length in game time.
+    public class Animation : Behaviour
+    {
+        public AnimationClip clip;
+        [System.NonSerialized] private float m_EndTime = float.NegativeInfinity;
+
+        public bool isPlaying { get { return Time.time < m_EndTime; } }
+
+        public bool Play()
+        {
+            if (clip == null) return false;
+            m_EndTime = Time.time + clip.length;
+            return true;
+        }
+
+        public bool Play(string animation) { return clip != null && clip.name == animation && Play(); }
+    }
+}

@@ -1,0 +1,84 @@
+// Stand-in for UnityEngine's AudioSource and AudioClip (Unity engine, not available here): plays nothing, keeps play state and logs what was played.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+        public float length { get; private set; }
+
+        // Stand-in only: a named clip of the given length in seconds.
+        public static AudioClip Create(string name, float length)
+        {
+            var clip = new AudioClip { length = length };
+            clip.name = name;
+            return clip;
+        }
+    }
+
+    // Audio runs in real time, so play state follows Time.unscaledTime.
+    public class AudioSource : Behaviour
+    {
+        // Stand-in only: the name of every clip started, in order (Play, PlayDelayed, PlayOneShot, PlayClipAtPoint).
+        public static readonly List<string> Played = new List<string>();
+
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool loop;
+        public bool playOnAwake = true;
+        public bool mute;
+
+        [NonSerialized] private bool m_Playing, m_Paused;
+        [NonSerialized] private float m_Start, m_PausedAt;
+
+        public bool isPlaying
+        {
+            get { return m_Playing && !m_Paused && clip != null && (loop || Time.unscaledTime < m_Start + clip.length / pitch); }
+        }
+
+        // Seconds into the clip.
+        public float time
+        {
+            get { return m_Playing ? Mathf.Max(0f, ((m_Paused ? m_PausedAt : Time.unscaledTime) - m_Start) * pitch) : 0f; }
+            set { m_Start = Time.unscaledTime - value / pitch; }
+        }
+
+        private void OnEnable() { if (playOnAwake) Play(); }
+        private void OnDisable() { Stop(); }
+
+        public void Play() { PlayDelayed(0f); }
+
+        public void PlayDelayed(float delay)
+        {
+            if (clip == null) return;
+            m_Playing = true;
+            m_Paused = false;
+            m_Start = Time.unscaledTime + delay;
+            Played.Add(clip.name);
+        }
+
+        public void Stop() { m_Playing = false; m_Paused = false; }
+
+        public void Pause()
+        {
+            if (!m_Playing || m_Paused) return;
+            m_Paused = true;
+            m_PausedAt = Time.unscaledTime;
+        }
+
+        public void UnPause()
+        {
+            if (!m_Paused) return;
+            m_Paused = false;
+            m_Start += Time.unscaledTime - m_PausedAt;
+        }
+
+        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) Played.Add(clip.name); }
+
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { if (clip != null) Played.Add(clip.name); }
+    }
+}

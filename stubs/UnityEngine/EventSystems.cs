@@ -1,0 +1,43 @@
+// Stand-in for UnityEngine.EventSystems (Unity engine, not available here): UIBehaviour, pointer handler interfaces and an EventSystem whose pointer-over-UI answer the host sets (Stubs.Engine.PointerOverUI).
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive() { return isActiveAndEnabled; }
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        private static EventSystem s_Current;
+
+        // The last enabled EventSystem, or a plain shared one when no scene has any.
+        public static EventSystem current
+        {
+            get { return s_Current ?? (s_Current = new EventSystem()); }
+            set { s_Current = value; }
+        }
+
+        private void OnEnable() { s_Current = this; }
+
+        public bool IsPointerOverGameObject() { return Stubs.Engine.PointerOverUI; }
+        public bool IsPointerOverGameObject(int pointerId) { return Stubs.Engine.PointerOverUI; }
+    }
+
+    public interface IEventSystemHandler { }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public int pointerId;
+        public Vector2 position;
+
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+    }
+}

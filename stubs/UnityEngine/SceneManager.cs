@@ -1,0 +1,149 @@
+// Stand-in for UnityEngine.SceneManagement (Unity engine, not available here): scenes are built by the host's registered builders.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+using Stubs;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene
+    {
+        internal int m_Handle;
+        internal Scene(int handle) { m_Handle = handle; }
+        SceneManager.SceneData Data { get { int h = m_Handle; return SceneManager.s_Scenes.FirstOrDefault(s => s.Handle == h && h != 0); } }
+        public string name { get { return Data?.Name; } }
+        public string path { get { return Data?.Name; } }
+        public bool isLoaded { get { return Data != null && Data.Loaded; } }
+        public int buildIndex { get { return -1; } }
+        public int handle { get { return m_Handle; } }
+        public bool IsValid() { return Data != null; }
+        public GameObject[] GetRootGameObjects()
+        {
+            int h = m_Handle;
+            return Engine.LiveObjects().Where(o => o.transform.parent == null && o.scene.m_Handle == h).ToArray();
+        }
+        public static bool operator ==(Scene a, Scene b) { return a.m_Handle == b.m_Handle; }
+        public static bool operator !=(Scene a, Scene b) { return a.m_Handle != b.m_Handle; }
+        public override bool Equals(object o) { return o is Scene s && s == this; }
+        public override int GetHashCode() { return m_Handle; }
+    }
+
+    public static class SceneManager
+    {
+        internal class SceneData { public int Handle; public string Name; public bool Loaded; }
+        class Load { public AsyncOperation Op; public string Name; public LoadSceneMode Mode; }
+
+        internal static readonly List<SceneData> s_Scenes = new List<SceneData>();
+        static readonly List<Load> s_Loads = new List<Load>();
+        static int s_NextHandle = 1;
+        static Scene s_Active;
+        internal static Scene DontDestroyScene;
+
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+        public static event UnityAction<Scene> sceneUnloaded;
+
+        static SceneManager() { ResetScenes(); }
+
+        internal static void ResetScenes()
+        {
+            s_Scenes.Clear(); s_Loads.Clear();
+            s_Active = NewScene("Untitled");
+            DontDestroyScene = NewScene("DontDestroyOnLoad");
+        }
+
+        static Scene NewScene(string name)
+        {
+            var data = new SceneData { Handle = s_NextHandle++, Name = name, Loaded = true };
+            s_Scenes.Add(data);
+            return new Scene(data.Handle);
+        }
+
+        public static int sceneCount { get { return s_Scenes.Count(s => s.Handle != DontDestroyScene.m_Handle); } }
+        public static Scene GetActiveScene() { return s_Active; }
+        public static bool SetActiveScene(Scene scene)
+        {
+            if (!scene.isLoaded) return false;
+            s_Active = scene;
+            return true;
+        }
+        public static Scene GetSceneByName(string name)
+        {
+            var d = s_Scenes.FirstOrDefault(s => s.Name == name || s.Name == Short(name));
+            return d == null ? new Scene(0) : new Scene(d.Handle);
+        }
+        public static Scene GetSceneAt(int index) { return new Scene(s_Scenes.Where(s => s.Handle != DontDestroyScene.m_Handle).ElementAt(index).Handle); }
+
+        static string Short(string name) { int i = name.LastIndexOf('/'); return i < 0 ? name : name.Substring(i + 1); }
+
+        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadSceneAsync(sceneName, mode); }
+        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+        {
+            var op = new AsyncOperation();
+            if (!Engine.Builders.ContainsKey(sceneName) && !Engine.Builders.ContainsKey(Short(sceneName)))
+            {
+                Debug.LogError("Scene '" + sceneName + "' couldn't be loaded: no builder is registered for it");
+                return null;
+            }
+            s_Loads.Add(new Load { Op = op, Name = sceneName, Mode = mode });
+            return op;
+        }
+
+        public static bool UnloadScene(string sceneName) { return Unload(GetSceneByName(sceneName)); }
+        public static bool UnloadScene(Scene scene) { return Unload(scene); }
+        public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadSceneAsync(GetSceneByName(sceneName)); }
+        public static AsyncOperation UnloadSceneAsync(Scene scene)
+        {
+            var op = new AsyncOperation();
+            if (!Unload(scene)) return null;
+            op.Complete();
+            return op;
+        }
+
+        static bool Unload(Scene scene)
+        {
+            if (!scene.IsValid() || scene == DontDestroyScene) return false;
+            foreach (var go in scene.GetRootGameObjects()) Engine.DestroyNow(go);
+            s_Scenes.RemoveAll(s => s.Handle == scene.m_Handle);
+            if (s_Active == scene) s_Active = s_Scenes.Count > 1 ? new Scene(s_Scenes.First(s => s.Handle != DontDestroyScene.m_Handle).Handle) : NewScene("Untitled");
+            sceneUnloaded?.Invoke(scene);
+            return true;
+        }
+
+        /// <summary>Each frame: loading operations rise to 0.9, and activate when allowed.</summary>
+        internal static void Tick()
+        {
+            foreach (var load in s_Loads.ToArray())
+            {
+                if (load.Op.progress < 0.9f) { load.Op.progress = Mathf.Min(0.9f, load.Op.progress + 0.3f); continue; }
+                if (!load.Op.allowSceneActivation) continue;
+                s_Loads.Remove(load);
+                Activate(load);
+            }
+        }
+
+        static void Activate(Load load)
+        {
+            var others = s_Scenes.Where(s => s.Handle != DontDestroyScene.m_Handle).ToArray();
+            var scene = NewScene(Short(load.Name));
+            if (load.Mode == LoadSceneMode.Single)
+            {
+                s_Active = scene;
+                foreach (var s in others) Unload(new Scene(s.Handle));
+            }
+            Engine.LevelLoadTime = Time.time;
+            var previous = Engine.CurrentSceneOverride;
+            Engine.CurrentSceneOverride = scene;
+            try
+            {
+                Engine.Build(Engine.Builders.TryGetValue(load.Name, out var b) ? b : Engine.Builders[Short(load.Name)]);
+            }
+            finally { Engine.CurrentSceneOverride = previous; }
+            load.Op.Complete();
+            sceneLoaded?.Invoke(scene, load.Mode);
+        }
+    }
+}
