@@ -20,7 +20,6 @@ namespace BehaviorDesigner.Runtime
         public T Value { get; set; }
         public override object GetValue() { return Value; }
         public override void SetValue(object value) { Value = value == null ? default(T) : (T)value; }
-        public override string ToString() { return Name + " = " + Value; }
     }
 
     public class SharedBool : SharedVariable<bool> { public static implicit operator SharedBool(bool value) { return new SharedBool { Value = value }; } }
@@ -42,8 +41,6 @@ namespace BehaviorDesigner.Runtime
         private Dictionary<string, SharedVariable> m_Variables = new Dictionary<string, SharedVariable>();
         private bool m_Started, m_Awoken, m_Running, m_Paused, m_Entered;
         private int m_Index;
-
-        public bool IsRunning { get { return m_Running && !m_Paused; } }
 
         public void AddTask(Task task)
         {
@@ -176,17 +173,28 @@ namespace BehaviorDesigner.Runtime
 
         private void Awake()
         {
-            // A copy made by Instantiate still holds the original's tasks and variables: give it its own.
             if (m_Variables == null)
                 m_Variables = new Dictionary<string, SharedVariable>();
-            if (tasks == null || tasks.Count == 0 || tasks[0].Owner == this)
+            BehaviorTree original = tasks != null && tasks.Count > 0 ? tasks[0].Owner : null;
+            if ((object)original == null || original == this)
                 return;
+            // A copy made by Instantiate still holds the original's tasks and variables: give it its own,
+            // with references into the original's hierarchy moved to the same spot in the copy.
+            Transform from = original.transform, to = transform;
+            while (to != null && from != null && to.name != from.name + "(Clone)")
+            {
+                from = from.parent;
+                to = to.parent;
+            }
             Dictionary<SharedVariable, SharedVariable> copies = new Dictionary<SharedVariable, SharedVariable>();
             Func<SharedVariable, SharedVariable> copyOf = v =>
             {
                 SharedVariable c;
                 if (!copies.TryGetValue(v, out c))
+                {
                     copies[v] = c = v.Copy();
+                    c.SetValue(MapInto(v.GetValue(), from, to));
+                }
                 return c;
             };
             Dictionary<string, SharedVariable> variables = new Dictionary<string, SharedVariable>();
@@ -196,16 +204,43 @@ namespace BehaviorDesigner.Runtime
             List<Task> copied = new List<Task>();
             foreach (Task task in tasks)
             {
-                Task c = task.Copy();
+                // Like Unity, only the serialized fields are copied; private state starts fresh.
+                Task c = (Task)Activator.CreateInstance(task.GetType());
+                for (Type type = c.GetType(); type != typeof(Task); type = type.BaseType)
+                    foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (field.IsPublic || field.IsDefined(typeof(SerializeField), false))
+                        {
+                            object value = field.GetValue(task);
+                            SharedVariable variable = value as SharedVariable;
+                            field.SetValue(c, variable != null ? copyOf(variable) : MapInto(value, from, to));
+                        }
                 c.Owner = this;
-                foreach (FieldInfo field in SharedFields(c))
-                    if (field.GetValue(c) != null)
-                        field.SetValue(c, copyOf((SharedVariable)field.GetValue(c)));
                 copied.Add(c);
             }
             tasks = copied;
-            m_Awoken = m_Running = m_Paused = m_Entered = false;
+            m_Started = m_Awoken = m_Running = m_Paused = m_Entered = false;
             m_Index = 0;
+        }
+
+        private static object MapInto(object value, Transform from, Transform to)
+        {
+            GameObject go = value as GameObject;
+            Component component = value as Component;
+            if (to == null || (go == null && component == null))
+                return value;
+            List<int> path = new List<int>();
+            for (Transform t = go != null ? go.transform : component.transform; t != from; t = t.parent)
+            {
+                if (t == null)
+                    return value;
+                path.Add(t.GetSiblingIndex());
+            }
+            for (int i = path.Count - 1; i >= 0; i--)
+                to = to.GetChild(path[i]);
+            if (go != null)
+                return to.gameObject;
+            Type type = component.GetType();
+            return to.gameObject.GetComponents(type)[Array.IndexOf(component.gameObject.GetComponents(type), component)];
         }
 
         private void Start()

@@ -38,8 +38,6 @@ namespace BehaviorDesigner.Runtime.Tasks
         public Coroutine StartCoroutine(IEnumerator routine) { return Owner.StartCoroutine(routine); }
         public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
         public GameObject GetDefaultGameObject(GameObject go) { return go == null ? gameObject : go; }
-
-        internal Task Copy() { return (Task)MemberwiseClone(); }
     }
 
     public abstract class Action : Task { }

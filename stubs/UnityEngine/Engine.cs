@@ -353,9 +353,7 @@ namespace Stubs
             var go = new GameObject(src.name) { layer = src.layer, tag = src.tag };
             map[src] = go;
             if (src.transform is RectTransform) go.AddComponent<RectTransform>();
-            go.transform.CopyFrom(src.transform);
-            go.transform.m_Children.Clear();
-            typeof(Transform).GetField("m_Parent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(go.transform, null);
+            go.transform.CopyLocals(src.transform);
             map[src.transform] = go.transform;
             foreach (var c in src.Components)
             {

@@ -16,9 +16,11 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         public bool hasChanged;
 
-        internal virtual void CopyFrom(Transform t)
+        internal virtual void CopyLocals(Transform t) { localPosition = t.localPosition; localRotation = t.localRotation; localScale = t.localScale; }
+
+        internal void CopyFrom(Transform t)
         {
-            localPosition = t.localPosition; localRotation = t.localRotation; localScale = t.localScale;
+            CopyLocals(t);
             m_Parent = t.m_Parent;
             if (m_Parent != null) m_Parent.m_Children[m_Parent.m_Children.IndexOf(t)] = this;
             m_Children.AddRange(t.m_Children);
@@ -137,9 +139,9 @@ namespace UnityEngine
         public Vector2 offsetMin, offsetMax;
         public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
 
-        internal override void CopyFrom(Transform t)
+        internal override void CopyLocals(Transform t)
         {
-            base.CopyFrom(t);
+            base.CopyLocals(t);
             if (t is RectTransform r)
             {
                 anchoredPosition = r.anchoredPosition; sizeDelta = r.sizeDelta; pivot = r.pivot;
