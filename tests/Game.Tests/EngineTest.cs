@@ -15,6 +15,10 @@ public abstract class EngineTest : IDisposable
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
         Engine.Reset();
+        AudioSource.Played.Clear();
+        DataManager.Load();
+        typeof(StatsTracker).GetField("_stats", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
+            .SetValue(null, DataManager.GetStatsData());
     }
 
     public void Dispose()
