@@ -310,10 +310,9 @@ public static class GameObjectExtensions
             return null;
         }
         List<T> retList = new List<T>();
-        int index = 0;
         foreach (T c in obj.GetComponentsInChildren<T>())
         {
-            if (index++ == 0) continue;
+            if (((Component)(object)c).gameObject == obj.gameObject) continue;
             retList.Add(c);
         }
         return retList.ToArray();
