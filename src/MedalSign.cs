@@ -99,6 +99,7 @@ public class MedalSign : MonoBehaviour
 
     private void UpdateText(int count)
     {
+        if (m_MedalType == MedalType.Silver) count += DataManager.GetMedalsCount()[1];
         var t = Mathf.Clamp(requiredMedals - count, 0, int.MaxValue).ToString();
         textMesh.text = t;
         textMesh2.text = t;
