@@ -15,8 +15,8 @@ public class LevelTrialUnlock : MonoBehaviour
     {
         levelManager.OnLevelUnlocked += OnLevelUnlocked;
 
-        // The completed stele sprite is set when FirstDone is false.
-        if (!DataManager.GetLevelData(level.levelId).FirstDone)
+        // The completed stele sprite is set once the trial is done.
+        if (DataManager.GetLevelData(level.levelId).FirstDone)
         {
             steles.sprite = steles_complete;
         }

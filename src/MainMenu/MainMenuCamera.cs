@@ -129,12 +129,9 @@ namespace MainMenu
             {
                 if (touch.fingerId == m_CurrentFingerId)
                 {
-                    // The tracked finger is released only on Canceled. After Ended it stays set,
-                    // so later Began events keep the first start position.
-                    if(touch.phase == TouchPhase.Canceled)
-                    {
-                        m_CurrentFingerId = -1;
-                    }
+                    // The tracked finger is released on Ended and Canceled, so the next swipe
+                    // starts where its finger lands.
+                    m_CurrentFingerId = -1;
 
                     var currentPosition = CalculateZonePosition(_currentZonePoint);
                     // Swipes are ignored while the camera is more than 8 units from its target, or

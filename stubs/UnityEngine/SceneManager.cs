@@ -33,7 +33,7 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         internal class SceneData { public int Handle; public string Name; public bool Loaded; }
-        class Load { public AsyncOperation Op; public string Name; public LoadSceneMode Mode; }
+        class Load { public AsyncOperation Op; public string Name; public LoadSceneMode Mode; public SceneData Scene; }
 
         internal static readonly List<SceneData> s_Scenes = new List<SceneData>();
         static readonly List<Load> s_Loads = new List<Load>();
@@ -88,7 +88,10 @@ namespace UnityEngine.SceneManagement
                 Debug.LogError("Scene '" + sceneName + "' couldn't be loaded: no builder is registered for it");
                 return null;
             }
-            s_Loads.Add(new Load { Op = op, Name = sceneName, Mode = mode });
+            // Listed at once, as in Unity: GetSceneByName finds it while it loads (isLoaded false).
+            var data = new SceneData { Handle = s_NextHandle++, Name = Short(sceneName) };
+            s_Scenes.Add(data);
+            s_Loads.Add(new Load { Op = op, Name = sceneName, Mode = mode, Scene = data });
             return op;
         }
 
@@ -127,8 +130,9 @@ namespace UnityEngine.SceneManagement
 
         static void Activate(Load load)
         {
-            var others = s_Scenes.Where(s => s.Handle != DontDestroyScene.m_Handle).ToArray();
-            var scene = NewScene(Short(load.Name));
+            var others = s_Scenes.Where(s => s.Handle != DontDestroyScene.m_Handle && s != load.Scene).ToArray();
+            load.Scene.Loaded = true;
+            var scene = new Scene(load.Scene.Handle);
             if (load.Mode == LoadSceneMode.Single)
             {
                 s_Active = scene;
