@@ -84,14 +84,29 @@ public class FilterDisplayer : MonoBehaviour
 	{
 		Hide();
 
-		backgroundRoll.enabled = true;
+		background.enabled = true;
+		grabReverseMask.enabled = true;
+		golemReverseMask.enabled = true;
+		grabEnemyReverseMask.enabled = true;
+
+		_currentTarget = enemyTransform;
+		_currentGolem = golemTransform;
+		_currentReverseMask = grabEnemyReverseMask;
+		_currentOffset = grabEnemyOffset;
 	}
 
 	public void ShowExploFilter(Transform golemTransform, Transform enemyTransform)
 	{
 		Hide();
 
-		backgroundRoll.enabled = true;
+		background.enabled = true;
+		golemReverseMask.enabled = true;
+		exploEnemyReverseMask.enabled = true;
+
+		_currentTarget = enemyTransform;
+		_currentGolem = golemTransform;
+		_currentReverseMask = exploEnemyReverseMask;
+		_currentOffset = exploEnemyOffset;
 	}
 
 	public void ShowRollFilter(Transform golemTransform)
