@@ -380,7 +380,7 @@ namespace Stubs
 
         static bool Serialized(FieldInfo f, bool stubType)
         {
-            if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized) return false;
+            if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
             if (stubType) return true;
             return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
         }
