@@ -33,7 +33,7 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         internal class SceneData { public int Handle; public string Name; public bool Loaded; }
-        class Load { public AsyncOperation Op; public string Name; public LoadSceneMode Mode; }
+        class Load { public AsyncOperation Op; public string Name; public LoadSceneMode Mode; public SceneData Data; }
 
         internal static readonly List<SceneData> s_Scenes = new List<SceneData>();
         static readonly List<Load> s_Loads = new List<Load>();
@@ -53,9 +53,9 @@ namespace UnityEngine.SceneManagement
             DontDestroyScene = NewScene("DontDestroyOnLoad");
         }
 
-        static Scene NewScene(string name)
+        static Scene NewScene(string name, bool loaded = true)
         {
-            var data = new SceneData { Handle = s_NextHandle++, Name = name, Loaded = true };
+            var data = new SceneData { Handle = s_NextHandle++, Name = name, Loaded = loaded };
             s_Scenes.Add(data);
             return new Scene(data.Handle);
         }
@@ -88,7 +88,9 @@ namespace UnityEngine.SceneManagement
                 Debug.LogError("Scene '" + sceneName + "' couldn't be loaded: no builder is registered for it");
                 return null;
             }
-            s_Loads.Add(new Load { Op = op, Name = sceneName, Mode = mode });
+            // As in Unity, the loading scene is listed at once (GetSceneByName finds it), not loaded until activation.
+            NewScene(Short(sceneName), false);
+            s_Loads.Add(new Load { Op = op, Name = sceneName, Mode = mode, Data = s_Scenes.Last() });
             return op;
         }
 
@@ -127,8 +129,9 @@ namespace UnityEngine.SceneManagement
 
         static void Activate(Load load)
         {
-            var others = s_Scenes.Where(s => s.Handle != DontDestroyScene.m_Handle).ToArray();
-            var scene = NewScene(Short(load.Name));
+            var others = s_Scenes.Where(s => s.Handle != DontDestroyScene.m_Handle && s.Loaded).ToArray();
+            load.Data.Loaded = true;
+            var scene = new Scene(load.Data.Handle);
             if (load.Mode == LoadSceneMode.Single)
             {
                 s_Active = scene;
