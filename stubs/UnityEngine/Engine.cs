@@ -53,14 +53,11 @@ namespace Stubs
                 if (!go.m_Destroyed && go.activeInHierarchy) WakeObject(go);
         }
 
-        /// <summary>Clears the whole world: objects, scenes, time, input, prefs cache, builders stay.</summary>
+        /// <summary>Clears the whole world: objects end as an unload ends them, then scenes, time, input and the prefs cache are reset; builders stay.</summary>
         public static void Reset()
         {
-            foreach (var go in s_Objects)
-            {
-                go.m_Destroyed = true;
-                foreach (var c in go.Components) c.m_Destroyed = true;
-            }
+            foreach (var go in s_Objects.ToArray())
+                if (!go.m_Destroyed && go.transform.parent == null) DestroyNow(go);
             s_Objects.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroys.Clear(); Errors.Clear();
             Time.time = Time.unscaledTime = Time.fixedTime = Time.deltaTime = Time.unscaledDeltaTime = 0f;
             Time.frameCount = 0; Time.timeScale = 1f; Time.fixedDeltaTime = 0.02f; s_FixedAccumulator = 0f; LevelLoadTime = 0f;
