@@ -53,7 +53,7 @@ public class CharacterAttackUserControl : MonoBehaviour
     private bool m_Tapped;
 
     /// <summary>
-    /// False inside a NoAttackInputZone: the Try methods then refuse.
+    /// False inside a NoAttackInputZone: no attack is queued then.
     /// </summary>
     public bool EnableAttackInputs
     {
@@ -62,7 +62,7 @@ public class CharacterAttackUserControl : MonoBehaviour
     }
 
     /// <summary>
-    /// While set, the Try methods accept only the zone's attack (attackName as inputName, and hold).
+    /// While set, only the zone's attack (attackName as inputName, and hold) is queued.
     /// </summary>
     public SingleAttackZone SingleAttackZone { get; set; }
 
@@ -114,16 +114,12 @@ public class CharacterAttackUserControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Refuses a locked attack, a hold the attack cannot do, inputs disabled, a paused game, an attack
-    /// other than the single attack zone's, or a use before its cooldown (unscaled time) has run out.
+    /// Refuses a locked attack, a hold the attack cannot do, a paused game, what EnqueueAttack refuses,
+    /// or a use before its cooldown (unscaled time) has run out.
     /// </summary>
     private bool TryEnqueue(GolemConfigSO.AttackData attackData, bool hold)
     {
-        if (!attackData.unlocked || (hold && !attackData.canUseHold) || !m_EnableAttackInputs || Time.timeScale == 0)
-        {
-            return false;
-        }
-        if (SingleAttackZone != null && (SingleAttackZone.attackName != attackData.inputName || SingleAttackZone.hold != hold))
+        if (!attackData.unlocked || (hold && !attackData.canUseHold) || Time.timeScale == 0 || !CanEnqueue(attackData, hold))
         {
             return false;
         }
@@ -141,16 +137,27 @@ public class CharacterAttackUserControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Queues the attack without the input checks (callers check what they need) and announces it.
+    /// Queues the attack and announces it, unless disabled, inputs are off (NoAttackInputZone), a
+    /// SingleAttackZone wants another attack or the queue is full. Unlock and cooldown are the
+    /// callers' checks.
     /// </summary>
     public void EnqueueAttack(AttackInfo attackInfo)
     {
-        if (!enabled || m_Queue.Count >= m_MaxQueuedAttacks)
+        if (!CanEnqueue(attackInfo.attackData, attackInfo.hold))
         {
             return;
         }
         m_Queue.Enqueue(attackInfo);
         onNewAttack.Invoke(attackInfo);
+    }
+
+    private bool CanEnqueue(GolemConfigSO.AttackData attackData, bool hold)
+    {
+        if (!enabled || !m_EnableAttackInputs || m_Queue.Count >= m_MaxQueuedAttacks)
+        {
+            return false;
+        }
+        return SingleAttackZone == null || (SingleAttackZone.attackName == attackData.inputName && SingleAttackZone.hold == hold);
     }
 
     private void Update()

@@ -53,6 +53,12 @@ public class CharacterMotor : MonoBehaviour
     {
         m_Rigidbody = GetComponent<Rigidbody>();
         MaxSpeedZ = m_MaxSpeedZMobile;
+        // The golem's GroundTest tests only once a caller turns it on.
+        GroundTest groundTest = GetComponent<GroundTest>();
+        if (groundTest != null)
+        {
+            groundTest.TestsEnabled = true;
+        }
     }
 
     /// <summary>

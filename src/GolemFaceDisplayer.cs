@@ -27,11 +27,11 @@ public class GolemFaceDisplayer : MonoBehaviour
     /// </summary>
     private void OnValueChanged(float value)
     {
-        float health = _playerHealth.CurrentHealth;
+        float health = _playerHealth.CurrentHealth / _playerHealth.MaxHealth;
         float rage = _rage.RageAmount;
 
-        // Full rage, exactly 100, overrides health. The other thresholds use 0.8 and 0.5, so
-        // health and rage appear to be on different scales.
+        // Full rage, exactly 100, overrides health. Health is compared as a share of its maximum,
+        // rage on its own 0..100 scale.
         if (rage == 100)
         {
             container.sprite = angryFace;

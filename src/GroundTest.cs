@@ -61,7 +61,7 @@ public class GroundTest : MonoBehaviour
         this.m_AnimIsOnGroundHash = UnityEngine.Animator.StringToHash("isOnGround");
     }
 
-    private void OnStart()
+    private void Start()
     {
         this._isOnGround = this.animator.GetBool(this.m_AnimIsOnGroundHash);
     }

@@ -9,6 +9,9 @@ namespace UnityStandardAssets.CrossPlatformInput
         private static readonly Dictionary<string, VirtualAxis> s_Axes = new Dictionary<string, VirtualAxis>();
         private static readonly Dictionary<string, VirtualButton> s_Buttons = new Dictionary<string, VirtualButton>();
 
+        // Host side: a fresh world starts with no axes or buttons (Stubs.Engine.Reset).
+        internal static void Reset() { s_Axes.Clear(); s_Buttons.Clear(); }
+
         public static bool AxisExists(string name) => s_Axes.ContainsKey(name);
 
         public static void RegisterVirtualAxis(VirtualAxis axis) { s_Axes[axis.name] = axis; }

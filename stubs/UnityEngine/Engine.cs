@@ -69,6 +69,7 @@ namespace Stubs
             PlayerPrefs.s_Values = null;
             Physics.ResetPairs();
             Input.ResetState();
+            UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.Reset();
         }
 
         public static void Step(int frames = 1) { for (int i = 0; i < frames; i++) Frame(); }
