@@ -217,7 +217,8 @@ public class PresentationTests : EngineTest
     {
         Camera camera = null;
         TapGesture tap = null;
-        ParticleSystem tapFx = null, slowFx = null, triggerFx = null;
+        SwipeGesture swipe = null;
+        ParticleSystem tapFx = null, swipeFx = null, slowFx = null, triggerFx = null;
         MainMenuCameraShake shake = null;
         Engine.Build(() =>
         {
@@ -229,6 +230,14 @@ public class PresentationTests : EngineTest
             SetField(fxOnTap, "m_Camera", camera);
             SetField(fxOnTap, "m_TapGesture", tap);
             SetField(fxOnTap, "m_Fx", tapFx);
+
+            swipe = new GameObject("swipe").AddComponent<SwipeGesture>();
+            swipeFx = new GameObject("swipeFx").AddComponent<ParticleSystem>();
+            swipeFx.loop = true;
+            var fxOnSwipe = swipeFx.gameObject.AddComponent<FxOnSwipe>();
+            SetField(fxOnSwipe, "m_Camera", camera);
+            SetField(fxOnSwipe, "m_SwipeGesture", swipe);
+            SetField(fxOnSwipe, "m_Fx", swipeFx);
 
             slowFx = new GameObject("slowFx").AddComponent<ParticleSystem>();
             SetField(slowFx.gameObject.AddComponent<FxUnscaledPlaybackSpeed>(), "m_FX", slowFx);
@@ -247,6 +256,22 @@ public class PresentationTests : EngineTest
         Assert.True(tapFx.isPlaying);
         Assert.Equal(4.4444f, tapFx.transform.position.x, 3);
         Assert.Equal(2.5f, tapFx.transform.position.y, 3);
+
+        Engine.SetTouches(new Touch(2, new Vector2(960f, 540f), TouchPhase.Began));
+        Engine.Step();
+        Engine.SetTouches(new Touch(2, new Vector2(1440f, 540f), TouchPhase.Moved, new Vector2(480f, 0f)));
+        Engine.Step();
+        Assert.True(swipeFx.isPlaying);
+        Assert.Equal(4.4444f, swipeFx.transform.position.x, 3);
+        Engine.SetTouches(new Touch(2, new Vector2(1440f, 540f), TouchPhase.Ended));
+        Engine.Step();
+        Assert.False(swipeFx.isPlaying);
+
+        var onTransform = tapFx.gameObject.AddComponent<FxOnTransform>();
+        SetField(onTransform, "m_Transform", camera.transform);
+        SetField(onTransform, "m_Fx", tapFx);
+        onTransform.PlayFX();
+        Assert.Equal(Vector3.zero, tapFx.transform.position);
 
         Time.timeScale = 0.5f;
         Engine.Step();
