@@ -36,8 +36,6 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
             return !navMeshAgent.pathPending && navMeshAgent.remainingDistance <= arriveDistance.Value;
         }
 
-        protected Vector3 Velocity() { return navMeshAgent.velocity; }
-
         // Halts without clearing the path, so remainingDistance still tells how far the destination is.
         protected void Stop() { navMeshAgent.isStopped = true; }
 

@@ -41,6 +41,4 @@ namespace BehaviorDesigner.Runtime.Tasks
     }
 
     public abstract class Action : Task { }
-
-    public abstract class Conditional : Task { }
 }

@@ -20,20 +20,14 @@ namespace UnityStandardAssets.CrossPlatformInput
 
         public static float GetAxis(string name) => s_Axes.TryGetValue(name, out var axis) ? axis.GetValue : 0f;
 
-        public static float GetAxisRaw(string name) => GetAxis(name);
-
         public static void SetButtonDown(string name) { Button(name).Pressed(); }
 
         public static void SetButtonUp(string name) { Button(name).Released(); }
 
-        public static bool GetButton(string name) => s_Buttons.TryGetValue(name, out var b) && b.pressed;
-
-        // As in Standard Assets, a press or release shows for exactly one frame: the one after it was set.
+        // As in Standard Assets, a press shows for exactly one frame: the one after it was set.
         // The press can thus come from any point of a frame (a coroutine runs after Update) and every
         // reader's Update sees it once.
         public static bool GetButtonDown(string name) => s_Buttons.TryGetValue(name, out var b) && b.pressedFrame + 1 == Time.frameCount;
-
-        public static bool GetButtonUp(string name) => s_Buttons.TryGetValue(name, out var b) && b.releasedFrame + 1 == Time.frameCount;
 
         private static VirtualButton Button(string name)
         {
@@ -59,7 +53,6 @@ namespace UnityStandardAssets.CrossPlatformInput
         {
             public bool pressed;
             public int pressedFrame = int.MinValue;
-            public int releasedFrame = int.MinValue;
 
             public void Pressed()
             {
@@ -72,7 +65,6 @@ namespace UnityStandardAssets.CrossPlatformInput
             public void Released()
             {
                 pressed = false;
-                releasedFrame = Time.frameCount;
             }
         }
     }

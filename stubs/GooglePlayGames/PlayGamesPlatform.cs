@@ -19,5 +19,6 @@ namespace GooglePlayGames
 
 namespace GooglePlayGames.BasicApi
 {
-    internal enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+    // Holds a type only so that the game's `using GooglePlayGames.BasicApi;` resolves.
+    internal enum DataSource { }
 }

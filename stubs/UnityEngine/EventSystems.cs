@@ -23,10 +23,10 @@ namespace UnityEngine.EventSystems
         public bool IsPointerOverGameObject(int pointerId) { return Stubs.Engine.PointerOverUI; }
     }
 
-    public interface IEventSystemHandler { }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    // Empty: nothing sends pointer events through them.
+    public interface IPointerDownHandler { }
+    public interface IPointerUpHandler { }
+    public interface IPointerClickHandler { }
 
     public class BaseEventData
     {
@@ -35,9 +35,6 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public int pointerId;
-        public Vector2 position;
-
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 }
