@@ -1,9 +1,9 @@
-// Stand-in for UnityEngine's Animator, legacy Animation and AnimationClip (Unity engine, not available here): parameters and played states are kept, no state machine runs.
+// Stand-in for UnityEngine's Animator, legacy Animation and AnimationClip (Unity engine, not available here): bool and trigger parameters are kept, no state machine runs.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+    public enum AnimatorUpdateMode { UnscaledTime }
 
     public class AnimationClip : Object
     {
@@ -14,15 +14,9 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         private readonly Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
-        private readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
-        private readonly Dictionary<int, int> m_Ints = new Dictionary<int, int>();
 
-        public float speed = 1f;
         public AnimatorUpdateMode updateMode;
         public bool isInitialized { get { return true; } }
-
-        // Stand-in only: the state last asked for with Play.
-        public string playedState;
 
         // FNV-1a over the characters: the same name always gives the same hash.
         public static int StringToHash(string name)
@@ -35,7 +29,8 @@ namespace UnityEngine
             }
         }
 
-        public void Play(string stateName) { playedState = stateName; }
+        // Nothing reads states or float parameters back, so they are not kept.
+        public void Play(string stateName) { }
 
         // A trigger is a bool that stays set until reset (no state machine consumes it), so GetBool reads it.
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
@@ -48,15 +43,8 @@ namespace UnityEngine
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { bool v; return m_Bools.TryGetValue(id, out v) && v; }
 
-        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
-        public void SetFloat(int id, float value) { m_Floats[id] = value; }
-        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
-        public float GetFloat(int id) { float v; m_Floats.TryGetValue(id, out v); return v; }
-
-        public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
-        public void SetInteger(int id, int value) { m_Ints[id] = value; }
-        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-        public int GetInteger(int id) { int v; m_Ints.TryGetValue(id, out v); return v; }
+        public void SetFloat(string name, float value) { }
+        public void SetFloat(int id, float value) { }
     }
 
     // Legacy animation: playing lasts the clip's length in game time.
@@ -73,7 +61,5 @@ namespace UnityEngine
             m_EndTime = Time.time + clip.length;
             return true;
         }
-
-        public bool Play(string animation) { return clip != null && clip.name == animation && Play(); }
     }
 }

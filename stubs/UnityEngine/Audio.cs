@@ -28,21 +28,13 @@ namespace UnityEngine
         public float pitch = 1f;
         public bool loop;
         public bool playOnAwake = true;
-        public bool mute;
 
-        [NonSerialized] private bool m_Playing, m_Paused;
-        [NonSerialized] private float m_Start, m_PausedAt;
+        [NonSerialized] private bool m_Playing;
+        [NonSerialized] private float m_Start;
 
         public bool isPlaying
         {
-            get { return m_Playing && !m_Paused && clip != null && (loop || Time.unscaledTime < m_Start + clip.length / pitch); }
-        }
-
-        // Seconds into the clip.
-        public float time
-        {
-            get { return m_Playing ? Mathf.Max(0f, ((m_Paused ? m_PausedAt : Time.unscaledTime) - m_Start) * pitch) : 0f; }
-            set { m_Start = Time.unscaledTime - value / pitch; }
+            get { return m_Playing && clip != null && (loop || Time.unscaledTime < m_Start + clip.length / pitch); }
         }
 
         private void OnEnable() { if (playOnAwake) Play(); }
@@ -54,31 +46,15 @@ namespace UnityEngine
         {
             if (clip == null) return;
             m_Playing = true;
-            m_Paused = false;
             m_Start = Time.unscaledTime + delay;
             Played.Add(clip.name);
         }
 
-        public void Stop() { m_Playing = false; m_Paused = false; }
-
-        public void Pause()
-        {
-            if (!m_Playing || m_Paused) return;
-            m_Paused = true;
-            m_PausedAt = Time.unscaledTime;
-        }
-
-        public void UnPause()
-        {
-            if (!m_Paused) return;
-            m_Paused = false;
-            m_Start += Time.unscaledTime - m_PausedAt;
-        }
+        public void Stop() { m_Playing = false; }
 
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
         public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) Played.Add(clip.name); }
 
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
         // As Unity does: a temporary "One shot audio" object at the point plays the clip, then goes away.
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
         {

@@ -34,7 +34,6 @@ namespace UnityEngine
         }
 
         public void Stop() { time = time; m_Playing = false; isPaused = false; }
-        public void Pause() { if (!m_Playing) return; time = time; isPaused = true; }
         public void Clear() { }
 
         // Advances by t seconds and leaves the system paused, as Unity's Simulate does.

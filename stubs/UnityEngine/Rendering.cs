@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine's renderers, sprites, materials and TextMesh (Unity engine, not available here): state only, nothing is drawn.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Renderer : Component
@@ -14,7 +12,6 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite;
         public Color color = Color.white;
     }
 
@@ -22,12 +19,8 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        private readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
-
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-
-        public void SetColor(string name, Color value) { m_Colors[name] = value; }
-        public Color GetColor(string name) { Color c; return m_Colors.TryGetValue(name, out c) ? c : Color.white; }
+        // Nothing reads colours back, so they are not kept.
+        public void SetColor(string name, Color value) { }
     }
 
     public class TextMesh : Component

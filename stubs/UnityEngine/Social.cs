@@ -7,7 +7,6 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface ILocalUser
     {
-        bool authenticated { get; }
         void Authenticate(Action<bool> callback);
     }
 }
@@ -18,8 +17,7 @@ namespace UnityEngine
     {
         private class LocalUser : ILocalUser
         {
-            public bool authenticated { get; private set; }
-            public void Authenticate(Action<bool> callback) { authenticated = true; if (callback != null) callback(true); }
+            public void Authenticate(Action<bool> callback) { if (callback != null) callback(true); }
         }
 
         private static readonly LocalUser s_LocalUser = new LocalUser();
