@@ -44,7 +44,6 @@ namespace UnityEngine
         public bool GetBool(int id) { bool v; return m_Bools.TryGetValue(id, out v) && v; }
 
         public void SetFloat(string name, float value) { }
-        public void SetFloat(int id, float value) { }
     }
 
     // Legacy animation: playing lasts the clip's length in game time.

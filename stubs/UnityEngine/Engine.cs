@@ -20,7 +20,6 @@ namespace Stubs
         internal static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>();
         static int s_Building;
         static float s_FixedAccumulator;
-        internal static float LevelLoadTime;
         internal static Touch[] Touches = new Touch[0];
         internal static Scene CurrentSceneOverride;
 
@@ -60,12 +59,11 @@ namespace Stubs
                 if (!go.m_Destroyed && go.transform.parent == null) DestroyNow(go);
             s_Objects.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroys.Clear(); Errors.Clear();
             Time.time = Time.unscaledTime = Time.fixedTime = Time.deltaTime = Time.unscaledDeltaTime = 0f;
-            Time.frameCount = 0; Time.timeScale = 1f; Time.fixedDeltaTime = 0.02f; s_FixedAccumulator = 0f; LevelLoadTime = 0f;
+            Time.frameCount = 0; Time.timeScale = 1f; Time.fixedDeltaTime = 0.02f; s_FixedAccumulator = 0f;
             Touches = new Touch[0]; MousePosition = Vector3.zero; MouseDown = false; PointerOverUI = false;
             SceneManager.ResetScenes();
             PlayerPrefs.s_Values = null;
             Physics.ResetPairs();
-            Input.ResetState();
             UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.ResetState();
         }
 
@@ -90,7 +88,6 @@ namespace Stubs
             }
             Time.deltaTime = scaled;
             Time.time = Time.fixedTime + s_FixedAccumulator;
-            Input.BeginFrame();
             foreach (var b in LiveBehaviours())
                 if (!b.m_Started && b.m_Live && !b.m_Destroyed)
                 {
@@ -244,7 +241,7 @@ namespace Stubs
                 Debug.LogWarning("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { Owner = owner, Root = routine, MethodName = routine.GetType().Name };
+            var c = new Coroutine { Owner = owner };
             c.Stack.Push(routine);
             s_Coroutines.Add(c);
             Advance(c);
@@ -302,8 +299,7 @@ namespace Stubs
         {
             s_Invokes.Add(new InvokeEntry { Target = target, Method = method, Time = Time.time + time, Repeat = repeat });
         }
-        internal static void CancelInvoke(MonoBehaviour target, string method) { s_Invokes.RemoveAll(i => i.Target == target && (method == null || i.Method == method)); }
-        internal static bool IsInvoking(MonoBehaviour target, string method) { return s_Invokes.Any(i => i.Target == target && i.Method == method); }
+        internal static void CancelInvoke(MonoBehaviour target, string method) { s_Invokes.RemoveAll(i => i.Target == target && i.Method == method); }
 
         static void RunInvokes()
         {
@@ -317,7 +313,7 @@ namespace Stubs
 
         // ---- Instantiate ----
 
-        internal static UnityEngine.Object Clone(UnityEngine.Object original, Transform parent, bool worldPositionStays, Tuple<Vector3, Quaternion> placement)
+        internal static UnityEngine.Object Clone(UnityEngine.Object original, Transform parent, bool worldPositionStays)
         {
             if (original is ScriptableObject so)
             {
@@ -337,7 +333,6 @@ namespace Stubs
                 foreach (var pair in map.ToArray())
                     if (pair.Key is Component src && !(src is Transform)) CopyFields(src, pair.Value, map);
                 if (parent != null) clone.transform.SetParent(parent, worldPositionStays);
-                if (placement != null) { clone.transform.position = placement.Item1; clone.transform.rotation = placement.Item2; }
             }
             finally { s_Building--; }
             if (s_Building == 0 && clone.activeInHierarchy) WakeTree(clone);
@@ -393,26 +388,26 @@ namespace Stubs
                     if (!Serialized(f, stubType)) continue;
                     var value = f.GetValue(src);
                     if (value is UnityEngine.Events.UnityEventBase) continue;
-                    f.SetValue(dst, CopyValue(value, f.FieldType, map, stubType));
+                    f.SetValue(dst, CopyValue(value, f.FieldType, map));
                 }
             }
         }
 
-        static object CopyValue(object value, Type type, Dictionary<object, object> map, bool stubType)
+        static object CopyValue(object value, Type type, Dictionary<object, object> map)
         {
             if (value == null || value is string || type.IsPrimitive || type.IsEnum) return value;
             if (value is UnityEngine.Object o) return map.TryGetValue(o, out var mapped) ? mapped : o;
             if (value is Array arr)
             {
                 var copy = Array.CreateInstance(arr.GetType().GetElementType(), arr.Length);
-                for (int i = 0; i < arr.Length; i++) copy.SetValue(CopyValue(arr.GetValue(i), arr.GetType().GetElementType(), map, stubType), i);
+                for (int i = 0; i < arr.Length; i++) copy.SetValue(CopyValue(arr.GetValue(i), arr.GetType().GetElementType(), map), i);
                 return copy;
             }
             var vt = value.GetType();
             if (vt.IsGenericType && vt.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var list = (IList)Activator.CreateInstance(vt);
-                foreach (var item in (IList)value) list.Add(CopyValue(item, vt.GetGenericArguments()[0], map, stubType));
+                foreach (var item in (IList)value) list.Add(CopyValue(item, vt.GetGenericArguments()[0], map));
                 return list;
             }
             if (vt.IsDefined(typeof(SerializableAttribute), false) && !vt.IsValueType && !(value is Delegate) && vt.Assembly != typeof(object).Assembly)

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine's Input, Touch, Screen and Camera (Unity engine, not available here): touches and screen are set by the host (Stubs.Engine).
-using System.Linq;
 using Stubs;
 
 namespace UnityEngine
@@ -12,35 +11,18 @@ namespace UnityEngine
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
-        public float deltaTime { get; set; }
         public Touch(int fingerId, Vector2 position, TouchPhase phase, Vector2 deltaPosition = default(Vector2)) : this()
         {
-            this.fingerId = fingerId; this.position = position; this.phase = phase; this.deltaPosition = deltaPosition; tapCount = 1;
+            this.fingerId = fingerId; this.position = position; this.phase = phase; this.deltaPosition = deltaPosition;
         }
     }
 
     public static class Input
     {
-        static bool s_MouseWasDown, s_MouseDownThisFrame, s_MouseUpThisFrame;
-
-        internal static void ResetState() { s_MouseWasDown = s_MouseDownThisFrame = s_MouseUpThisFrame = false; }
-        internal static void BeginFrame()
-        {
-            s_MouseDownThisFrame = Engine.MouseDown && !s_MouseWasDown;
-            s_MouseUpThisFrame = !Engine.MouseDown && s_MouseWasDown;
-            s_MouseWasDown = Engine.MouseDown;
-        }
-
         public static int touchCount { get { return Engine.Touches.Length; } }
         public static Touch GetTouch(int index) { return Engine.Touches[index]; }
-        public static Touch[] touches { get { return Engine.Touches.ToArray(); } }
-        public static bool touchSupported { get { return true; } }
-        public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition { get { return Engine.MousePosition; } }
         public static bool GetMouseButton(int button) { return button == 0 && Engine.MouseDown; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && s_MouseDownThisFrame; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && s_MouseUpThisFrame; }
     }
 
     public static class Screen
@@ -50,18 +32,11 @@ namespace UnityEngine
         public static int width { get { return m_Width; } }
         public static int height { get { return m_Height; } }
         public static float dpi { get { return m_Dpi; } }
-        public static int sleepTimeout { get; set; }
     }
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f, farClipPlane = 1000f;
-        public Color backgroundColor;
-        public int cullingMask = -1;
-        public float depth;
 
         public static Camera main
         {
@@ -78,8 +53,6 @@ namespace UnityEngine
         }
 
         public float aspect { get { return (float)Screen.width / Screen.height; } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
 
         float HalfHeight { get { return orthographicSize; } }
         float HalfWidth { get { return orthographicSize * aspect; } }
@@ -97,6 +70,5 @@ namespace UnityEngine
         public Vector3 ViewportToScreenPoint(Vector3 v) { return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
         public Vector3 ScreenToViewportPoint(Vector3 s) { return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
         public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
-        public Vector3 WorldToScreenPoint(Vector3 p) { return ViewportToScreenPoint(WorldToViewportPoint(p)); }
     }
 }

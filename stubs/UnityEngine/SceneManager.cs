@@ -138,7 +138,6 @@ namespace UnityEngine.SceneManagement
                 s_Active = scene;
                 foreach (var s in others) Unload(new Scene(s.Handle));
             }
-            Engine.LevelLoadTime = Time.time;
             var previous = Engine.CurrentSceneOverride;
             Engine.CurrentSceneOverride = scene;
             try
