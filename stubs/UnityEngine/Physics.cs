@@ -1,28 +1,20 @@
 // Stand-in for UnityEngine's physics (Unity engine, not available here): rigidbody motion, box/sphere/capsule bounds, trigger messages, raycasts; no collision response.
 using System.Collections.Generic;
-using System.Linq;
 using Stubs;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+    public enum ForceMode { Force, Acceleration, Impulse }
 
     public class PhysicMaterial : Object
     {
-        public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness;
-        public PhysicMaterial() { }
         public PhysicMaterial(string name) { this.name = name; }
     }
 
     public struct RaycastHit
     {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
-        public Transform transform { get { return collider?.transform; } }
-        public Rigidbody rigidbody { get { return collider?.attachedRigidbody; } }
     }
 
     public struct LayerMask
@@ -34,21 +26,15 @@ namespace UnityEngine
         /// <summary>Host side: names a layer, as the project's layer table would.</summary>
         public static void SetLayerName(int layer, string name) { s_Layers[name] = layer; }
         public static int NameToLayer(string layerName) { return s_Layers.TryGetValue(layerName, out var l) ? l : -1; }
-        public static string LayerToName(int layer) { return s_Layers.FirstOrDefault(p => p.Value == layer).Key ?? ""; }
-        public static int GetMask(params string[] names) { return names.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | (1 << l)); }
     }
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
-        public float mass = 1f, drag, angularDrag = 0.05f;
-        public bool useGravity = true, isKinematic, detectCollisions = true;
-        public bool freezeRotation;
+        public Vector3 velocity;
+        public float mass = 1f, drag;
+        public bool useGravity = true, isKinematic;
 
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion r) { transform.rotation = r; }
+        public Vector3 position { get { return transform.position; } }
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
@@ -57,11 +43,8 @@ namespace UnityEngine
                 case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
                 case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
                 case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
             }
         }
-        public void Sleep() { velocity = Vector3.zero; }
-        public void WakeUp() { }
 
         internal void Integrate(float dt)
         {
@@ -76,7 +59,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
-        public PhysicMaterial material, sharedMaterial;
+        public PhysicMaterial material;
         public Vector3 center;
         public Rigidbody attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody>(); } }
         protected virtual Vector3 LocalSize { get { return Vector3.one; } }
@@ -88,9 +71,7 @@ namespace UnityEngine
                 var size = Vector3.Scale(LocalSize, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
                 return new Bounds(transform.TransformPoint(center), size);
             }
-        }
-        public Vector3 ClosestPoint(Vector3 p) { return bounds.ClosestPoint(p); }
-    }
+        }    }
 
     public class BoxCollider : Collider
     {
@@ -124,7 +105,6 @@ namespace UnityEngine
     {
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
         static HashSet<(Collider, Collider)> s_Pairs = new HashSet<(Collider, Collider)>();
 
         internal static void ResetPairs() { s_Pairs = new HashSet<(Collider, Collider)>(); }
@@ -186,15 +166,10 @@ namespace UnityEngine
                 if (RayBox(origin, dir, c.bounds, out float d) && d <= maxDistance && (!found || d < hitInfo.distance))
                 {
                     found = true;
-                    hitInfo = new RaycastHit { collider = c, distance = d, point = origin + dir * d, normal = -dir };
+                    hitInfo = new RaycastHit { collider = c, distance = d };
                 }
             }
             return found;
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(origin, direction, out RaycastHit _, maxDistance, layerMask);
         }
 
         static bool RayBox(Vector3 o, Vector3 d, Bounds b, out float t)
@@ -211,11 +186,6 @@ namespace UnityEngine
             }
             t = tmin;
             return tmin <= tmax;
-        }
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
-        {
-            return Active().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && (c.bounds.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
         }
     }
 }
