@@ -7,8 +7,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { WindowsEditor = 7, Android = 11, IPhonePlayer = 8, LinuxPlayer = 13 }
-
     public static class PlayerPrefs
     {
         internal static Dictionary<string, string> s_Values;
@@ -34,14 +32,10 @@ namespace UnityEngine
         static string Get(string key) { return Values.TryGetValue(key, out var v) ? v : null; }
 
         public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
-        public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static float GetFloat(string key, float defaultValue = 0f) { return float.TryParse(Get(key), NumberStyles.Float, CultureInfo.InvariantCulture, out var f) ? f : defaultValue; }
-        public static int GetInt(string key, int defaultValue = 0) { return int.TryParse(Get(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out var i) ? i : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Get(key) ?? defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
 
         public static void Save()
         {
@@ -61,18 +55,7 @@ namespace UnityEngine
             }
         }
         public static int targetFrameRate { get; set; } = -1;
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static string version { get { return "1.0"; } }
-        public static bool isQuitting { get; private set; }
         public static void OpenURL(string url) { Console.WriteLine("open URL " + url); }
-        public static void Quit()
-        {
-            isQuitting = true;
-            foreach (var go in Stubs.Engine.LiveObjects())
-                foreach (var c in go.GetComponents<MonoBehaviour>()) Stubs.Engine.Call(c, "OnApplicationQuit", null);
-        }
     }
 
     public static class Resources

@@ -14,10 +14,7 @@ namespace UnityEngine.SceneManagement
         internal Scene(int handle) { m_Handle = handle; }
         SceneManager.SceneData Data { get { int h = m_Handle; return SceneManager.s_Scenes.FirstOrDefault(s => s.Handle == h && h != 0); } }
         public string name { get { return Data?.Name; } }
-        public string path { get { return Data?.Name; } }
         public bool isLoaded { get { return Data != null && Data.Loaded; } }
-        public int buildIndex { get { return -1; } }
-        public int handle { get { return m_Handle; } }
         public bool IsValid() { return Data != null; }
         public GameObject[] GetRootGameObjects()
         {
@@ -60,7 +57,6 @@ namespace UnityEngine.SceneManagement
             return new Scene(data.Handle);
         }
 
-        public static int sceneCount { get { return s_Scenes.Count(s => s.Handle != DontDestroyScene.m_Handle); } }
         public static Scene GetActiveScene() { return s_Active; }
         public static bool SetActiveScene(Scene scene)
         {
@@ -73,13 +69,11 @@ namespace UnityEngine.SceneManagement
             var d = s_Scenes.FirstOrDefault(s => s.Name == name || s.Name == Short(name));
             return d == null ? new Scene(0) : new Scene(d.Handle);
         }
-        public static Scene GetSceneAt(int index) { return new Scene(s_Scenes.Where(s => s.Handle != DontDestroyScene.m_Handle).ElementAt(index).Handle); }
 
         static string Short(string name) { int i = name.LastIndexOf('/'); return i < 0 ? name : name.Substring(i + 1); }
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadSceneAsync(sceneName, mode); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             var op = new AsyncOperation();
@@ -96,15 +90,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static bool UnloadScene(string sceneName) { return Unload(GetSceneByName(sceneName)); }
-        public static bool UnloadScene(Scene scene) { return Unload(scene); }
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadSceneAsync(GetSceneByName(sceneName)); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene)
-        {
-            var op = new AsyncOperation();
-            if (!Unload(scene)) return null;
-            op.Complete();
-            return op;
-        }
 
         static bool Unload(Scene scene)
         {
