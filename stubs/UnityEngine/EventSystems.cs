@@ -11,11 +11,7 @@ namespace UnityEngine.EventSystems
         private static EventSystem s_Current;
 
         // The last enabled EventSystem, or a plain shared one when no scene has any.
-        public static EventSystem current
-        {
-            get { return s_Current ?? (s_Current = new EventSystem()); }
-            set { s_Current = value; }
-        }
+        public static EventSystem current { get { return s_Current ?? (s_Current = new EventSystem()); } }
 
         private void OnEnable() { s_Current = this; }
 

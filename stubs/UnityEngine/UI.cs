@@ -23,9 +23,6 @@ namespace UnityEngine.UI
         public Color color { get { return m_Color; } set { m_Color = value; SetVerticesDirty(); } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 
-        // Stand-in only: the vertices of the last build, after every mesh effect on the object ran.
-        [field: NonSerialized] public VertexHelper builtMesh { get; private set; }
-
         public void SetVerticesDirty() { m_VerticesDirty = true; }
 
         // Stand-in only: builds the vertices now (Unity does it before rendering, once a frame).
@@ -35,7 +32,6 @@ namespace UnityEngine.UI
             OnPopulateMesh(vh);
             foreach (var effect in GetComponents<BaseMeshEffect>()) effect.ModifyMesh(vh);
             m_VerticesDirty = false;
-            builtMesh = vh;
             return vh;
         }
 
@@ -108,23 +104,13 @@ namespace UnityEngine.UI
 
         [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+        public ButtonClickedEvent onClick { get { return m_OnClick; } }
 
         // A click reaches the listeners only while the button is active and interactable.
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (IsActive() && interactable) m_OnClick.Invoke();
         }
-    }
-
-    public class Toggle : Selectable
-    {
-        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
-
-        [SerializeField] private bool m_IsOn;
-        public ToggleEvent onValueChanged = new ToggleEvent();
-
-        public bool isOn { get { return m_IsOn; } set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); } }
     }
 
     public class Slider : Selectable
@@ -136,9 +122,7 @@ namespace UnityEngine.UI
         [SerializeField] private float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
-        public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
+        public SliderEvent onValueChanged { get { return m_OnValueChanged; } }
 
         // Clamped to [minValue, maxValue]; listeners hear only a real change.
         public float value { get { return m_Value; } set { Set(value); } }
@@ -160,11 +144,4 @@ namespace UnityEngine.UI
 namespace UnityEngine
 {
     public class Canvas : Behaviour { }
-
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
-    }
 }

@@ -7,19 +7,7 @@ namespace UnityEngine
     public struct UIVertex
     {
         public Vector3 position;
-        public Vector3 normal;
-        public Vector4 tangent;
         public Color32 color;
-        public Vector2 uv0;
-
-        public static readonly UIVertex simpleVert = new UIVertex
-        {
-            position = Vector3.zero,
-            normal = new Vector3(0f, 0f, -1f),
-            tangent = new Vector4(1f, 0f, 0f, -1f),
-            color = new Color32(255, 255, 255, 255),
-            uv0 = Vector2.zero,
-        };
     }
 }
 
@@ -31,26 +19,7 @@ namespace UnityEngine.UI
         private readonly List<UIVertex> m_Verts = new List<UIVertex>();
         private readonly List<int> m_Indices = new List<int>();
 
-        public int currentVertCount { get { return m_Verts.Count; } }
-        public int currentIndexCount { get { return m_Indices.Count; } }
-
         public void Clear() { m_Verts.Clear(); m_Indices.Clear(); }
-
-        public void AddVert(UIVertex v) { m_Verts.Add(v); }
-
-        public void AddVert(Vector3 position, Color32 color, Vector2 uv0)
-        {
-            var v = UIVertex.simpleVert;
-            v.position = position;
-            v.color = color;
-            v.uv0 = uv0;
-            m_Verts.Add(v);
-        }
-
-        public void AddTriangle(int idx0, int idx1, int idx2) { m_Indices.Add(idx0); m_Indices.Add(idx1); m_Indices.Add(idx2); }
-
-        public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = m_Verts[i]; }
-        public void SetUIVertex(UIVertex vertex, int i) { m_Verts[i] = vertex; }
 
         // One vertex per index: three per triangle.
         public void GetUIVertexStream(List<UIVertex> stream)
@@ -68,12 +37,9 @@ namespace UnityEngine.UI
         internal void AddQuad(Vector3 min, Vector3 max, Color32 color)
         {
             int i = m_Verts.Count;
-            AddVert(new Vector3(min.x, min.y, 0f), color, new Vector2(0f, 0f));
-            AddVert(new Vector3(min.x, max.y, 0f), color, new Vector2(0f, 1f));
-            AddVert(new Vector3(max.x, max.y, 0f), color, new Vector2(1f, 1f));
-            AddVert(new Vector3(max.x, min.y, 0f), color, new Vector2(1f, 0f));
-            AddTriangle(i, i + 1, i + 2);
-            AddTriangle(i + 2, i + 3, i);
+            foreach (var p in new[] { new Vector3(min.x, min.y, 0f), new Vector3(min.x, max.y, 0f), new Vector3(max.x, max.y, 0f), new Vector3(max.x, min.y, 0f) })
+                m_Verts.Add(new UIVertex { position = p, color = color });
+            m_Indices.AddRange(new[] { i, i + 1, i + 2, i + 2, i + 3, i });
         }
     }
 
@@ -96,11 +62,7 @@ namespace UnityEngine.UI
         [SerializeField] private Vector2 m_EffectDistance = new Vector2(1f, -1f);
         [SerializeField] private bool m_UseGraphicAlpha = true;
 
-        public Color effectColor { get { return m_EffectColor; } set { m_EffectColor = value; Dirty(); } }
-        public Vector2 effectDistance { get { return m_EffectDistance; } set { m_EffectDistance = value; Dirty(); } }
-        public bool useGraphicAlpha { get { return m_UseGraphicAlpha; } set { m_UseGraphicAlpha = value; Dirty(); } }
-
-        private void Dirty() { if (graphic != null) graphic.SetVerticesDirty(); }
+        public Vector2 effectDistance { get { return m_EffectDistance; } }
 
         public override void ModifyMesh(VertexHelper vh)
         {
