@@ -4,6 +4,5 @@
 public enum BubbleEnemyType
 {
     Default,
-    Mage,
-    SuicideBomber
+    Mage
 }
