@@ -39,7 +39,7 @@ namespace BehaviorDesigner.Runtime
         public List<Task> tasks = new List<Task>();
 
         private Dictionary<string, SharedVariable> m_Variables = new Dictionary<string, SharedVariable>();
-        private bool m_Started, m_Awoken, m_Running, m_Paused, m_Entered;
+        private bool m_Started, m_Awoken, m_Running, m_Entered;
         private int m_Index;
 
         public void AddTask(Task task)
@@ -59,14 +59,6 @@ namespace BehaviorDesigner.Runtime
             return m_Variables.TryGetValue(name, out variable) ? variable : null;
         }
 
-        public void SetVariable(string name, SharedVariable variable)
-        {
-            variable.Name = name;
-            m_Variables[name] = variable;
-            if (m_Awoken)
-                Bind();
-        }
-
         public void SetVariableValue(string name, object value)
         {
             SharedVariable variable = GetVariable(name);
@@ -78,7 +70,10 @@ namespace BehaviorDesigner.Runtime
                 else if (value is Transform) variable = new SharedTransform();
                 else if (value == null || value is GameObject) variable = new SharedGameObject();
                 else throw new ArgumentException("No shared variable type for " + value.GetType());
-                SetVariable(name, variable);
+                variable.Name = name;
+                m_Variables[name] = variable;
+                if (m_Awoken)
+                    Bind();
             }
             variable.SetValue(value);
         }
@@ -108,13 +103,6 @@ namespace BehaviorDesigner.Runtime
 
         public void EnableBehavior()
         {
-            if (m_Paused)
-            {
-                m_Paused = false;
-                if (m_Entered)
-                    tasks[m_Index].OnPause(false);
-                return;
-            }
             if (m_Running)
                 return;
             if (!m_Awoken)
@@ -127,22 +115,6 @@ namespace BehaviorDesigner.Runtime
             m_Running = true;
             m_Index = 0;
             m_Entered = false;
-        }
-
-        public void DisableBehavior(bool pause = false)
-        {
-            if (!m_Running)
-                return;
-            if (pause)
-            {
-                if (!m_Paused && m_Entered)
-                    tasks[m_Index].OnPause(true);
-                m_Paused = true;
-                return;
-            }
-            EndCurrent();
-            m_Running = false;
-            m_Paused = false;
         }
 
         public void Restart()
@@ -173,8 +145,6 @@ namespace BehaviorDesigner.Runtime
 
         private void Awake()
         {
-            if (m_Variables == null)
-                m_Variables = new Dictionary<string, SharedVariable>();
             BehaviorTree original = tasks != null && tasks.Count > 0 ? tasks[0].Owner : null;
             if ((object)original == null || original == this)
                 return;
@@ -218,7 +188,7 @@ namespace BehaviorDesigner.Runtime
                 copied.Add(c);
             }
             tasks = copied;
-            m_Started = m_Awoken = m_Running = m_Paused = m_Entered = false;
+            m_Started = m_Awoken = m_Running = m_Entered = false;
             m_Index = 0;
         }
 
@@ -258,12 +228,15 @@ namespace BehaviorDesigner.Runtime
 
         private void OnDisable()
         {
-            DisableBehavior();
+            if (!m_Running)
+                return;
+            EndCurrent();
+            m_Running = false;
         }
 
         private void Update()
         {
-            if (!m_Running || m_Paused)
+            if (!m_Running)
                 return;
             while (m_Index < tasks.Count)
             {
@@ -274,8 +247,8 @@ namespace BehaviorDesigner.Runtime
                     task.OnStart();
                 }
                 TaskStatus status = task.OnUpdate();
-                // The task may have restarted, paused or stopped the tree meanwhile.
-                if (status == TaskStatus.Running || !m_Entered || !m_Running || m_Paused)
+                // The task may have restarted or stopped the tree meanwhile.
+                if (status == TaskStatus.Running || !m_Entered || !m_Running)
                     return;
                 m_Entered = false;
                 task.OnEnd();

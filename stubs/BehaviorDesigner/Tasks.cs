@@ -30,6 +30,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         public virtual void OnStart() { }
         public virtual TaskStatus OnUpdate() { return TaskStatus.Success; }
         public virtual void OnEnd() { }
+        // Nothing pauses a tree here; kept for the tasks that override it.
         public virtual void OnPause(bool paused) { }
         public virtual void OnReset() { }
 
