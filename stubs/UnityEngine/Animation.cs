@@ -33,10 +33,8 @@ namespace UnityEngine
         public void Play(string stateName) { }
 
         // A trigger is a bool that stays set until reset (no state machine consumes it), so GetBool reads it.
-        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
-        public void SetTrigger(int id) { m_Bools[id] = true; }
-        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
-        public void ResetTrigger(int id) { m_Bools[id] = false; }
+        public void SetTrigger(string name) { m_Bools[StringToHash(name)] = true; }
+        public void ResetTrigger(string name) { m_Bools[StringToHash(name)] = false; }
 
         public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
         public void SetBool(int id, bool value) { m_Bools[id] = value; }

@@ -52,8 +52,7 @@ namespace UnityEngine
 
         public void Stop() { m_Playing = false; }
 
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) Played.Add(clip.name); }
+        public void PlayOneShot(AudioClip clip) { if (clip != null) Played.Add(clip.name); }
 
         // As Unity does: a temporary "One shot audio" object at the point plays the clip, then goes away.
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
