@@ -82,31 +82,12 @@ public class FilterDisplayer : MonoBehaviour
 
 	public void ShowGrabFilter(Transform golemTransform, Transform enemyTransform)
 	{
-		Hide();
-
-		background.enabled = true;
-		grabReverseMask.enabled = true;
-		golemReverseMask.enabled = true;
-		grabEnemyReverseMask.enabled = true;
-
-		_currentTarget = enemyTransform;
-		_currentGolem = golemTransform;
-		_currentReverseMask = grabEnemyReverseMask;
-		_currentOffset = grabEnemyOffset;
+		ShowCustom(golemTransform, enemyTransform, grabEnemyReverseMask, grabEnemyOffset, grabReverseMask);
 	}
 
 	public void ShowExploFilter(Transform golemTransform, Transform enemyTransform)
 	{
-		Hide();
-
-		background.enabled = true;
-		golemReverseMask.enabled = true;
-		exploEnemyReverseMask.enabled = true;
-
-		_currentTarget = enemyTransform;
-		_currentGolem = golemTransform;
-		_currentReverseMask = exploEnemyReverseMask;
-		_currentOffset = exploEnemyOffset;
+		ShowCustom(golemTransform, enemyTransform, exploEnemyReverseMask, exploEnemyOffset, null);
 	}
 
 	public void ShowRollFilter(Transform golemTransform)
