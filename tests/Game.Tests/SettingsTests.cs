@@ -80,6 +80,43 @@ public class SettingsTests : EngineTest
         Assert.Equal(0.3f, seq.Sources[0].volume);
     }
 
+    static GameObject BuildTogglePanel(out FpsLockToggle fps, out TutorialsToggle tutorials)
+    {
+        FpsLockToggle f = null; TutorialsToggle t = null; GameObject panel = null;
+        Engine.Build(() =>
+        {
+            panel = new GameObject("SettingsPanel");
+            f = panel.AddComponent<FpsLockToggle>();
+            t = panel.AddComponent<TutorialsToggle>();
+            f.onText = new GameObject("fpsOn").AddComponent<Text>(); f.offText = new GameObject("fpsOff").AddComponent<Text>();
+            t.onText = new GameObject("tutoOn").AddComponent<Text>(); t.offText = new GameObject("tutoOff").AddComponent<Text>();
+            f.onColor = t.onColor = Color.white;
+        });
+        fps = f; tutorials = t;
+        return panel;
+    }
+
+    [Fact]
+    public void FpsLockAndTutorialTogglesSaveWhenThePanelClosesAndComeBack()
+    {
+        var panel = BuildTogglePanel(out var fps, out var tutorials);
+        Assert.Equal(Color.white, tutorials.onText.color);
+        fps.OnOnClicked();
+        tutorials.OnOffClicked();
+        Assert.Equal(30, Application.targetFrameRate);
+        Assert.False(DataManager.IsTutorialsEnabled());
+        panel.SetActive(false);
+
+        Restart();
+        Application.targetFrameRate = -1;
+        DataManager.Load();
+        Assert.Equal(30, Application.targetFrameRate);
+        BuildTogglePanel(out fps, out tutorials);
+        Assert.Equal(Color.white, fps.onText.color);
+        Assert.Equal(Color.white, tutorials.offText.color);
+        Assert.False(DataManager.IsTutorialsEnabled());
+    }
+
     static PlaySound Sound(string name, float x, AudioClip clip, float lockDuration = 0f)
     {
         var go = new GameObject(name);
