@@ -4,8 +4,8 @@ using UnityStandardAssets.CrossPlatformInput;
 
 /// <summary>
 /// The golem's movement and roll input: feeds the "Horizontal"/"Vertical" axes (scaled by the
-/// "Sensibility" preference), or constantInput when set, to the motor each frame, and rolls on the
-/// "Roll" button.
+/// "Sensibility" preference), or constantInput during a cinematic, to the motor each frame, and
+/// rolls on the "Roll" button.
 /// </summary>
 public class CharacterUserControl : MonoBehaviour
 {
@@ -16,7 +16,8 @@ public class CharacterUserControl : MonoBehaviour
     private float m_RollCooldown = 1f;
 
     /// <summary>
-    /// Used instead of the player's input while non-zero (cinematics).
+    /// Used instead of the player's input while the camera is in cinematic mode (GameplayCinematic
+    /// sets both).
     /// </summary>
     public Vector2 constantInput;
     public bool canRoll = true;
@@ -55,7 +56,7 @@ public class CharacterUserControl : MonoBehaviour
         }
 
         Vector2 input = constantInput;
-        if (input == Vector2.zero)
+        if (!CameraManager.instance.IsCinematicMode)
         {
             // The default sensibility 0.5 keeps the axis as it is; 1 doubles it.
             float sensibility = PlayerPrefs.GetFloat("Sensibility", 0.5f) * 2f;

@@ -400,6 +400,13 @@ public class TutorialTests : EngineTest
         cinematic.StopCinematic();
         Assert.Equal(motor.MaxSpeedZMobile, motor.MaxSpeedZ);
         Assert.True(gesture.gameObject.activeSelf && !CameraManager.instance.IsCinematicMode);
+
+        // Back in the player's hands: a thumb low on the screen steers down, whatever MoveUp left.
+        Engine.SetTouches(new Touch(0, new Vector2(100f, Screen.height * 0.1f), TouchPhase.Began));
+        Engine.Step();
+        z = golem.transform.position.z;
+        Engine.StepSeconds(0.5f);
+        Assert.True(golem.transform.position.z < z);
     }
 
     [Fact]
