@@ -41,8 +41,7 @@ public partial class FireRain
 
     /// <summary>
     /// Places a pooled fireball at startFallTransform's height above a random point of the area;
-    /// the point is skipped when no NavMesh lies within fireballMaxDistanceNavMesh, or when the
-    /// pool is used up.
+    /// the point is skipped when no NavMesh lies within fireballMaxDistanceNavMesh.
     /// </summary>
     private void DropFireball()
     {
@@ -56,10 +55,6 @@ public partial class FireRain
             return;
         }
         GameObject fireball = fireballPool.GetObject();
-        if (fireball == null)
-        {
-            return;
-        }
         fireball.transform.position = new Vector3(hit.position.x, start.y, hit.position.z);
         fireballsFalling.Add(fireball.transform);
     }
@@ -67,7 +62,9 @@ public partial class FireRain
     private void LateUpdate()
     {
         Player player = Player.Current;
-        if (player == null)
+        Health health = player != null ? player.GetComponent<Health>() : null;
+        // A dead golem is not burnt any more.
+        if (player == null || (health != null && health.CurrentHealth <= 0))
         {
             return;
         }
@@ -79,7 +76,6 @@ public partial class FireRain
             {
                 continue;
             }
-            Health health = player.GetComponent<Health>();
             if (health != null)
             {
                 health.AddAmount(-burnDamage);

@@ -7,7 +7,7 @@ public class LowLifeSound: MonoBehaviour {
 	public Health health;
 	public AudioSource audioSource;
 
-	private float _lastValue = 0;
+	private float _lastValue = 1;
 
 	public void Awake()
 	{

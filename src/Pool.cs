@@ -2,17 +2,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The pool of one prefab. Instances are made on demand, up to maxCount.
+/// The pool of one prefab. Instances are made on demand.
 /// </summary>
 public class Pool
 {
-    /// <summary>
-    /// Most instances this pool makes; GetObject returns null once all are in use.
-    /// </summary>
-    public int maxCount = 20;
-
     private readonly GameObject m_Prefab;
-    private readonly List<GameObject> m_Instances = new List<GameObject>();
     private readonly List<GameObject> m_Free = new List<GameObject>();
 
     public Pool(GameObject prefab)
@@ -21,12 +15,11 @@ public class Pool
     }
 
     /// <summary>
-    /// A free instance, activated, or a new one while under maxCount; null otherwise.
+    /// A free instance, activated, or a new one when none is free.
     /// </summary>
     public GameObject GetObject()
     {
         // Instances destroyed with their scene are forgotten.
-        m_Instances.RemoveAll(IsDestroyed);
         m_Free.RemoveAll(IsDestroyed);
 
         GameObject go;
@@ -35,7 +28,7 @@ public class Pool
             go = m_Free[m_Free.Count - 1];
             m_Free.RemoveAt(m_Free.Count - 1);
         }
-        else if (m_Instances.Count < maxCount)
+        else
         {
             go = (GameObject)Object.Instantiate(m_Prefab);
             Pooled pooled = go.GetComponent<Pooled>();
@@ -44,11 +37,6 @@ public class Pool
                 pooled = go.AddComponent<Pooled>();
             }
             pooled.Pool = this;
-            m_Instances.Add(go);
-        }
-        else
-        {
-            return null;
         }
         go.SetActive(true);
         return go;

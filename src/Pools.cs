@@ -23,7 +23,7 @@ public static class Pools
     }
 
     /// <summary>
-    /// An active instance of the prefab, or null when its pool is at its limit.
+    /// An active instance of the prefab.
     /// </summary>
     public static GameObject GetFromPool(GameObject prefab)
     {
@@ -38,7 +38,7 @@ public static class Pools
     {
         if (resetParent)
         {
-            go.transform.SetParent(null, true);
+            go.transform.SetParent(null, false);
         }
         Pooled pooled = go.GetComponent<Pooled>();
         if (pooled != null && pooled.Pool != null)

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Makes an object react to attacks its filter accepts (every attack when it has none): a hit or
-/// stun animation (a stun by the golem is counted in the stats) and a push through
-/// ApplyForceOnAttacked.
+/// stun animation (a stun by the golem is counted in the stats) and a push away from the attack's
+/// owner (or its hitbox) through ApplyForceOnAttacked.
 /// </summary>
 public class ReactToAttack : MonoBehaviour
 {
@@ -40,7 +40,7 @@ public class ReactToAttack : MonoBehaviour
         }
         if (applyForce != null)
         {
-            applyForce.Push(attack.transform.position);
+            applyForce.Push(attack.owner != null ? attack.owner.transform.position : attack.transform.position);
         }
         return true;
     }

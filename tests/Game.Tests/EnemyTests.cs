@@ -305,8 +305,7 @@ public class EnemyTests : EngineTest
 			// The tree shoots every frame it can.
 			Add(tree, new ShootProjectile { shooterBody = Self(), targetToShoot = golem.gameObject, isFacingRight = Facing(), flipScriptObj = Self(), projectilePrefab = prefab, shootStartPositionTransform = muzzle.transform, projectileInstance = N<SharedGameObject>("projectile") });
 		});
-		Pools.GetPool(prefab, true).maxCount = 1;
-		// Listeners go on the pool's one instance, given back for the tree to shoot.
+		// Listeners go on the pool's first instance, given back for the tree to shoot.
 		GameObject rock = Pools.GetFromPool(prefab);
 		ProjectileAttack attack = rock.GetComponent<ProjectileAttack>();
 		int starts = 0, impacts = 0;
@@ -317,6 +316,7 @@ public class EnemyTests : EngineTest
 		Engine.Step();
 		Assert.Same(rock, Var(tree, "projectile"));
 		Assert.Equal(1, starts);
+		tree.enabled = false; // one shot
 		Assert.Equal(new Vector3(-6, 0, 0), Active("marker(Clone)").position);
 		Engine.StepSeconds(0.35f);
 		Assert.InRange(rock.transform.position.x, -4f, -2f);
@@ -327,12 +327,34 @@ public class EnemyTests : EngineTest
 		Assert.True(impacts == 1 && golem.CurrentHealth == 35f);
 		Assert.Null(Active("marker(Clone)"));
 
-		// Shot again only once back in the pool, half a second after the impact.
-		Engine.StepSeconds(0.35f);
-		Assert.Equal(1, starts);
-		Engine.StepSeconds(0.15f);
+		// Back in the pool half a second after the impact, it is shot again.
+		Engine.StepSeconds(0.5f);
+		tree.enabled = true;
+		Engine.Step();
+		Assert.Same(rock, Var(tree, "projectile"));
 		Assert.Equal(2, starts);
-		Assert.InRange(rock.transform.position.x, -1f, 0f);
+	}
+
+	[Fact]
+	public void ShootProjectileLeadsARunningGolemSoTheShotLandsOnIt()
+	{
+		GameObject prefab = Prefab("rock");
+		Health golem = null;
+		BehaviorTree tree = null;
+		Engine.Build(() =>
+		{
+			golem = At(-6, 0, 0, "golem").AddComponent<Health>();
+			golem.gameObject.AddComponent<Player>();
+			Rigidbody body = golem.gameObject.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			body.velocity = new Vector3(-2, 0, 0);
+			prefab.AddComponent<ProjectileAttack>().Projectile.speed = 10f;
+			tree = Enemy(0, new ShootProjectile { shooterBody = Self(), targetToShoot = golem.gameObject, isFacingRight = Facing(), flipScriptObj = Self(), projectilePrefab = prefab, shootStartPositionTransform = At(0, 0, 0, "muzzle").transform, anticipateTargetMoves = true });
+		});
+		Engine.Step();
+		tree.enabled = false; // one shot
+		Engine.StepSeconds(1.2f);
+		Assert.Equal(35f, golem.CurrentHealth);
 	}
 
 	[Fact]
@@ -344,16 +366,18 @@ public class EnemyTests : EngineTest
 		Engine.Build(() =>
 		{
 			GameObject spark = Prefab("spark"), smoke = Prefab("smoke");
+			spark.transform.localPosition = new Vector3(0, 1, 0);
 			spark.AddComponent<Effect>().duration = 0.5f;
 			fx = SetField(At(1, 0, 0, "fx").AddComponent<ParticleSystemPlayer>(), "fxPrefab", smoke.AddComponent<ParticleSystem>());
 			smoke.GetComponent<ParticleSystem>().duration = 1f;
 			spawner = SetField(At(2, 0, 0, "spawner").AddComponent<SpawnPoolObjects>(), "poolObjects", new[] { spark });
+			SetField(spawner, "targetParent", At(2, 0, 0, "sparks").transform);
 			parent = At(5, 0, 0, "parent");
 			SpawnOnAwake onAwake = SetField(new GameObject("onAwake").AddComponent<SpawnOnAwake>(), "targetParent", parent.transform);
 			SetField(onAwake, "objects", new[] { At(3, 3, 3, "guard") });
 		});
 		Transform spawned = Active("spark(Clone)");
-		Assert.Equal(new Vector3(2, 0, 0), spawned.position);
+		Assert.Equal(new Vector3(2, 1, 0), spawned.position);
 		Assert.Equal(new Vector3(5, 0, 0), parent.transform.GetChild(0).position);
 		fx.Play();
 		Transform smoke = Active("smoke(Clone)");
@@ -367,6 +391,8 @@ public class EnemyTests : EngineTest
 		spawner.Spawn();
 		fx.Play();
 		Assert.Same(spawned, Active("spark(Clone)"));
+		Assert.Equal(new Vector3(2, 1, 0), spawned.position); // back under its parent where it was
+		for (int i = 0; i < 21; i++) fx.Play(); // no cap: a new instance whenever none is free
 		fx.enabled = false;
 		Assert.False(smoke.gameObject.activeSelf);
 	}
@@ -407,9 +433,10 @@ public class EnemyTests : EngineTest
 		Engine.StepSeconds(1f);
 		Assert.Equal(25f, golem.CurrentHealth);
 		Assert.True(spawned.gameObject.activeSelf);
+		golem.AddAmount(-20f); // the second wave's first fireball kills the golem; the others no longer burn it
 		Engine.StepSeconds(1.5f);
-		Assert.Equal(10f, golem.CurrentHealth);
-		Assert.Equal(6, DataManager.GetStatsData().Burned);
+		Assert.Equal(0f, golem.CurrentHealth);
+		Assert.Equal(4, DataManager.GetStatsData().Burned);
 		Assert.False(spawned.gameObject.activeSelf);
 	}
 

@@ -180,7 +180,7 @@ public class GolemTests : EngineTest
     {
         BuildGolem();
         Health enemy = null;
-        Engine.Build(() => enemy = Enemy(new Vector3(2, 0, 0)));
+        Engine.Build(() => enemy = Enemy(new Vector3(0.8f, 0, 0))); // nearer than the hitbox's centre
         Engine.Step();
 
         Tap(PunchPoint, 3);
@@ -190,7 +190,7 @@ public class GolemTests : EngineTest
         Assert.Equal("1000", Punches());
         Assert.Equal(30f, enemy.CurrentHealth);
         Assert.True(enemy.GetComponent<Animator>().GetBool("Hit"));
-        Assert.True(enemy.GetComponent<Rigidbody>().velocity.x > 0);
+        Assert.True(enemy.GetComponent<Rigidbody>().velocity.x > 0); // pushed away from the golem
         Assert.Equal(1, hitboxes["Punch1"].HitCount);
         Assert.Equal(5f, rage.RageAmount);
     }
@@ -286,7 +286,9 @@ public class GolemTests : EngineTest
         });
         Engine.Step();
 
-        for (int i = 0; i < 3; i++) { enemyAttack.Activate(); Engine.StepSeconds(0.3f); }
+        enemyAttack.damage = 30f; // a first hit from full health to a quarter
+        enemyAttack.Activate();
+        Engine.StepSeconds(0.3f);
         Assert.Equal(10f, health.CurrentHealth);
         Assert.Equal(0.25f, bar.lifeBar.fillAmount);
         Assert.Equal(0.25f, bar.heart.color.a);
@@ -294,9 +296,11 @@ public class GolemTests : EngineTest
         Assert.Equal(new[] { "low" }, AudioSource.Played);
         Assert.Same(face.sadFace, face.container.sprite);
 
+        enemyAttack.damage = 10f;
         enemyAttack.Activate();
         Engine.StepSeconds(0.3f);
         Assert.Equal(0f, health.CurrentHealth);
+        Assert.Equal("-40", damage.textMesh.text); // summed within its window
         Assert.False(user.enabled || attacks.enabled || player.GetComponent<Collider>().enabled || hit.enabled);
         Assert.True(body.isKinematic);
         Assert.True(anim.GetBool("Death"));

@@ -188,13 +188,13 @@ namespace BehaviorDesigner.Runtime.Tasks.GolemRage.UnityCharacterController
             if (shootMethod == ShootMethod.ReachTargetXOnly) {
                 velocity.z = 0f;
             }
-            Vector3 originPosition = shooterBodyTransform.position;
+            Vector3 aimedPosition = targetToShootTransform.position;
             bool useFixedHeight = projectile.useFixedCurveHeight;
-            // Fixed-height arcs take one pass, others four. Later passes measure from the previous
-            // prediction to the target's current position.
+            // Fixed-height arcs take one pass, others four. Later passes measure from the shooter to
+            // the previous prediction.
             int maxIterations = useFixedHeight ? 1 : 4;
             for (int iteration = 0; iteration < maxIterations; iteration++) {
-                float distance = Vector3.Distance(originPosition, targetToShootTransform.position);
+                float distance = Vector3.Distance(shooterBodyTransform.position, aimedPosition);
                 float curveHeight = 0f;
                 if (useFixedHeight) {
                     curveHeight = projectile.fixedCurveHeight;
@@ -209,7 +209,7 @@ namespace BehaviorDesigner.Runtime.Tasks.GolemRage.UnityCharacterController
                 float time = distanceToImpact / projectile.speed;
                 Vector3 distanceVector = velocity * time;
                 computedDestination = targetToShootTransform.position + distanceVector;
-                originPosition = computedDestination;
+                aimedPosition = computedDestination;
             }
 
             Vector3 predictedImpactDirection = (computedDestination - shooterBodyTransform.position).normalized;
