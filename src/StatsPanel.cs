@@ -69,5 +69,14 @@ public class StatsPanel : MonoBehaviour
         // Shown as a percentage with one decimal and no percent sign. For example, 0.5 displays as
         // "50.0".
         m_TotalCompletion.text = string.Format("{0:0.0}", globalCompletion * 100);
+
+        // Misc :
+        deathText.text = statsData.DeathCount.ToString();
+        stunnedText.text = statsData.Stunned.ToString();
+        burnedText.text = statsData.Burned.ToString();
+        punched1.text = statsData.Punched1.ToString();
+        punched2.text = statsData.Punched2.ToString();
+        punched3.text = statsData.Punched3.ToString();
+        holdPunched.text = statsData.HoldPunched.ToString();
     }
 }

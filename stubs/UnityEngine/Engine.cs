@@ -19,6 +19,7 @@ namespace Stubs
         static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
         internal static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>();
         static int s_Building;
+        internal static bool Building { get { return s_Building > 0; } }
         static float s_FixedAccumulator;
         internal static Touch[] Touches = new Touch[0];
         internal static Scene CurrentSceneOverride;

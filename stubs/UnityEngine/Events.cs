@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Events (Unity engine, not available here): UnityAction delegates and UnityEvents with real listener lists.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -11,14 +12,17 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
+        [NonSerialized] private readonly List<Delegate> m_PersistentCalls = new List<Delegate>();
         [NonSerialized] private readonly List<Delegate> m_Calls = new List<Delegate>();
 
-        protected void AddCall(Delegate call) { if (call != null) m_Calls.Add(call); }
+        // Listeners added while a scene is built stand for those the scene sets in the inspector: persistent, they stay
+        // through RemoveListener and RemoveAllListeners, which act on the listeners added at run time.
+        protected void AddCall(Delegate call) { if (call != null) (Stubs.Engine.Building ? m_PersistentCalls : m_Calls).Add(call); }
         protected void RemoveCall(Delegate call) { m_Calls.Remove(call); }
         public void RemoveAllListeners() { m_Calls.Clear(); }
 
         // A copy, so a listener may add or remove listeners while the event runs.
-        protected Delegate[] GetCalls() { return m_Calls.ToArray(); }
+        protected Delegate[] GetCalls() { return m_PersistentCalls.Concat(m_Calls).ToArray(); }
     }
 
     [Serializable]

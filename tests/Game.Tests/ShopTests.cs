@@ -222,6 +222,7 @@ public class ShopTests : EngineTest, IDisposable
             unlock = Link(Make<UnlockShop>("unlockShop"), "levelManager", BuildLevelManager(), "equippedTrinketPanel", panel, "levelIdForUnlock", 2, "delayEquipped", 0.5f);
             unlock.unlockGO.SetActive(false);
             unlock.unlockShopGO.SetActive(false);
+            unlock.openShop.onClick.AddListener(shop.Show); // the scene's own listener
         });
         Engine.Step();
         Assert.False(Pastille.activeSelf);
@@ -244,6 +245,11 @@ public class ShopTests : EngineTest, IDisposable
         Assert.True(unlock.unlockShopGO.activeSelf);
         Click(unlock.openShop);
         Assert.False(unlock.unlockShopGO.activeSelf);
+        // Both buttons go on opening their popups; the shop button keeps the listener its scene gave it.
+        foreach (var popup in new object[] { inventory, shop }) Get<Animator>(popup, "m_Animator").ResetTrigger("In");
+        Click(unlock.openTrinket);
+        Click(unlock.openShop);
+        Assert.True(Fired(inventory, "In") && Fired(shop, "In"));
     }
 
     [Fact]

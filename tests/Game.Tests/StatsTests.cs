@@ -156,6 +156,23 @@ public class StatsTests : EngineTest, IDisposable
     }
 
     [Fact]
+    public void StatsPanelShowsTheCountersOfThePlayBeforeIt()
+    {
+        StatsPanel panel = null;
+        Player player = BuildLevel(() => panel = Fill(new GameObject("Stats").AddComponent<StatsPanel>()));
+        Assert.True(player.attackControl.TryEnqueueAttack(player.GolemConfig.punchAttack));
+        Engine.StepSeconds(1.1f);
+        Assert.True(player.attackControl.TryEnqueueHoldAttack(player.GolemConfig.punchAttack));
+        Engine.StepSeconds(1.1f);
+        StatsTracker.OnBurned();
+        player.GetComponent<Health>().AddAmount(-100f);
+
+        panel.ShowStatsPanel();
+        Assert.Equal(new[] { "1", "0", "1", "1", "0", "0", "1" },
+            new[] { panel.deathText, panel.stunnedText, panel.burnedText, panel.punched1, panel.punched2, panel.punched3, panel.holdPunched }.Select(t => t.text));
+    }
+
+    [Fact]
     public void SilverSignCountsSilverAndGoldMedalsWhenAGoldIsWon()
     {
         DataManager.GetLevelData(2).Medal = 2;
