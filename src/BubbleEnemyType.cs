@@ -3,6 +3,5 @@
 /// </summary>
 public enum BubbleEnemyType
 {
-    Default,
-    Mage
+    Default
 }

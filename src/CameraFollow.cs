@@ -7,8 +7,6 @@ public class CameraFollow : MonoBehaviour
 {
     public Transform target;
     public Vector3 offset = new Vector3(0f, 6f, -12f);
-    public Vector3 cinematicOffset = new Vector3(0f, 4f, -8f);
-    public bool cinematic;
 
     private void Start()
     {
@@ -22,7 +20,7 @@ public class CameraFollow : MonoBehaviour
     {
         if (target != null)
         {
-            transform.position = target.position + (cinematic ? cinematicOffset : offset);
+            transform.position = target.position + offset;
         }
     }
 }

@@ -11,23 +11,7 @@ public class CameraManager : Singleton<CameraManager>
     [SerializeField]
     private CameraFollow m_CameraFollow;
 
-    private bool m_IsCinematicMode;
-
-    /// <summary>
-    /// In cinematic mode the follow keeps its cinematic offset.
-    /// </summary>
-    public bool IsCinematicMode
-    {
-        get { return m_IsCinematicMode; }
-        set
-        {
-            m_IsCinematicMode = value;
-            if (m_CameraFollow != null)
-            {
-                m_CameraFollow.cinematic = value;
-            }
-        }
-    }
+    public bool IsCinematicMode { get; set; }
 
     public Transform Transform
     {

@@ -13,12 +13,6 @@ public class CharacterMotor : MonoBehaviour
     [SerializeField]
     private float m_MaxSpeedZMobile = 4f;
 
-    [Header("Course width")]
-    [SerializeField]
-    private float m_MinZ = -4f;
-    [SerializeField]
-    private float m_MaxZ = 4f;
-
     [Header("Roll")]
     [SerializeField]
     private float m_RollSpeed = 9f;
@@ -105,13 +99,6 @@ public class CharacterMotor : MonoBehaviour
         else if (m_Moving)
         {
             transform.position += velocity * Time.fixedDeltaTime;
-        }
-
-        Vector3 position = transform.position;
-        if (m_Moving && (position.z < m_MinZ || position.z > m_MaxZ))
-        {
-            position.z = Mathf.Clamp(position.z, m_MinZ, m_MaxZ);
-            transform.position = position;
         }
     }
 }

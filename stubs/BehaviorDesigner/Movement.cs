@@ -7,9 +7,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
     public abstract class NavMeshMovement : Action
     {
         public SharedFloat speed = 10f;
-        public SharedFloat angularSpeed = 120f;
         public SharedFloat arriveDistance = 0.2f;
-        public SharedBool stopOnTaskEnd = true;
 
         protected NavMeshAgent navMeshAgent;
 
@@ -21,7 +19,6 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         public override void OnStart()
         {
             navMeshAgent.speed = speed.Value;
-            navMeshAgent.angularSpeed = angularSpeed.Value;
             navMeshAgent.isStopped = false;
         }
 
@@ -33,7 +30,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
 
         protected bool HasArrived()
         {
-            return !navMeshAgent.pathPending && navMeshAgent.remainingDistance <= arriveDistance.Value;
+            return navMeshAgent.remainingDistance <= arriveDistance.Value;
         }
 
         // Halts without clearing the path, so remainingDistance still tells how far the destination is.
@@ -41,16 +38,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
 
         public override void OnEnd()
         {
-            if (stopOnTaskEnd.Value)
-                Stop();
-        }
-
-        public override void OnReset()
-        {
-            speed = 10f;
-            angularSpeed = 120f;
-            arriveDistance = 0.2f;
-            stopOnTaskEnd = true;
+            Stop();
         }
     }
 }

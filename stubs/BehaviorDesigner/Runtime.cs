@@ -35,7 +35,6 @@ namespace BehaviorDesigner.Runtime
     /// </summary>
     public class BehaviorTree : MonoBehaviour
     {
-        public bool startWhenEnabled = true;
         public List<Task> tasks = new List<Task>();
 
         private Dictionary<string, SharedVariable> m_Variables = new Dictionary<string, SharedVariable>();
@@ -216,13 +215,12 @@ namespace BehaviorDesigner.Runtime
         private void Start()
         {
             m_Started = true;
-            if (startWhenEnabled)
-                EnableBehavior();
+            EnableBehavior();
         }
 
         private void OnEnable()
         {
-            if (m_Started && startWhenEnabled)
+            if (m_Started)
                 EnableBehavior();
         }
 

@@ -25,7 +25,6 @@ namespace UnityEngine
 
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
         public bool playOnAwake = true;
 
@@ -34,7 +33,7 @@ namespace UnityEngine
 
         public bool isPlaying
         {
-            get { return m_Playing && clip != null && (loop || Time.unscaledTime < m_Start + clip.length / pitch); }
+            get { return m_Playing && clip != null && (loop || Time.unscaledTime < m_Start + clip.length); }
         }
 
         private void OnEnable() { if (playOnAwake) Play(); }

@@ -20,7 +20,7 @@ namespace UnityEngine.AI
 
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f, angularSpeed = 120f, acceleration = 8f, stoppingDistance;
+        public float speed = 3.5f, acceleration = 8f;
         public bool updatePosition = true, updateRotation = true, isStopped;
         public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
         // Set by the game's tasks; nothing here reads it.
@@ -30,7 +30,6 @@ namespace UnityEngine.AI
 
         public Vector3 destination { get { return m_Destination; } }
         public bool hasPath { get { return m_HasPath; } }
-        public bool pathPending { get { return false; } }
         public float remainingDistance { get { return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; } }
 
         public bool SetDestination(Vector3 target)
@@ -48,8 +47,8 @@ namespace UnityEngine.AI
             if (!m_HasPath || isStopped) return;
             var to = m_Destination - transform.position;
             float dist = to.magnitude;
-            if (dist <= Mathf.Max(stoppingDistance, 0.001f)) return;
-            float step = Mathf.Min(speed * Time.deltaTime, dist - stoppingDistance);
+            if (dist <= 0.001f) return;
+            float step = Mathf.Min(speed * Time.deltaTime, dist);
             var dir = to / dist;
             if (updatePosition) transform.position += dir * step;
             if (updateRotation && (dir.x != 0f || dir.z != 0f)) transform.rotation = Quaternion.LookRotation(new Vector3(dir.x, 0f, dir.z));

@@ -4,7 +4,7 @@ using Stubs;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse }
+    public enum ForceMode { Impulse }
 
     public class PhysicMaterial : Object
     {
@@ -31,19 +31,14 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1f, drag;
+        public float drag;
         public bool useGravity = true, isKinematic;
 
         public Vector3 position { get { return transform.position; } }
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        // An impulse on a body of mass 1: the velocity changes by the force.
+        public void AddForce(Vector3 force, ForceMode mode)
         {
-            if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-            }
+            if (!isKinematic) velocity += force;
         }
 
         internal void Integrate(float dt)

@@ -39,7 +39,6 @@ namespace UnityEngine.SceneManagement
         internal static Scene DontDestroyScene;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
 
         static SceneManager() { ResetScenes(); }
 
@@ -96,7 +95,6 @@ namespace UnityEngine.SceneManagement
             foreach (var go in scene.GetRootGameObjects()) Engine.DestroyNow(go);
             s_Scenes.RemoveAll(s => s.Handle == scene.m_Handle);
             if (s_Active == scene) s_Active = s_Scenes.Count > 1 ? new Scene(s_Scenes.First(s => s.Handle != DontDestroyScene.m_Handle).Handle) : NewScene("Untitled");
-            sceneUnloaded?.Invoke(scene);
             return true;
         }
 

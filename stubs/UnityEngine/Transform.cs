@@ -100,9 +100,6 @@ namespace UnityEngine
         public Vector2 anchoredPosition;
         public Vector2 sizeDelta = new Vector2(100f, 100f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-        public Vector2 offsetMin, offsetMax;
         public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
 
         internal override void CopyLocals(Transform t)
@@ -111,7 +108,6 @@ namespace UnityEngine
             if (t is RectTransform r)
             {
                 anchoredPosition = r.anchoredPosition; sizeDelta = r.sizeDelta; pivot = r.pivot;
-                anchorMin = r.anchorMin; anchorMax = r.anchorMax; offsetMin = r.offsetMin; offsetMax = r.offsetMax;
             }
         }
     }

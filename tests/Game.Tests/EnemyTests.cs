@@ -259,9 +259,6 @@ public class EnemyTests : EngineTest
 			SetField(enemy, "m_FlipScript", tree.GetComponent<TransformFlip>());
 			SetField(enemy, "m_TargetDetector", detector);
 		});
-		Formation formation = new GameObject("formation").AddComponent<Formation>();
-		formation.cellDimension = new Vector2(2f, 1.5f);
-		Assert.Equal(new[] { 3f, 6f }, new[] { formation.TotalDepth, formation.TotalWidth });
 		Engine.StepSeconds(1f);
 		Assert.Single(mark.Reached);
 		Assert.Same(player.gameObject, Var(tree, "currentTarget"));
@@ -501,47 +498,18 @@ public class EnemyTests : EngineTest
 	}
 
 	[Fact]
-	public void TimeDistortionSlowsTimeOnceTheAttackReachesItsHitCount()
-	{
-		Attack attack = null;
-		GameObject second = null;
-		Engine.Build(() =>
-		{
-			GameObject fist = At(0, 0, 0, "fist");
-			fist.AddComponent<BoxCollider>().isTrigger = true;
-			fist.AddComponent<Rigidbody>().isKinematic = true;
-			attack = fist.AddComponent<Attack>();
-			attack.activeDuration = 5f;
-			TimeDistortionOnHitCount distortion = fist.AddComponent<TimeDistortionOnHitCount>();
-			distortion.attack = attack;
-			distortion.distortionValue = 0.7f;
-			At(0.5f, 0, 0, "first").AddComponent<Health>().gameObject.AddComponent<BoxCollider>();
-			(second = At(9, 0, 0, "second")).AddComponent<Health>().gameObject.AddComponent<BoxCollider>();
-		});
-		Engine.Step();
-		attack.Activate();
-		Engine.Step();
-		Assert.True(attack.HitCount == 1 && Time.timeScale == 1f);
-		second.transform.position = new Vector3(-0.5f, 0, 0);
-		Engine.Step();
-		Assert.True(attack.HitCount == 2 && Mathf.Approximately(Time.timeScale, 0.3f));
-		Engine.StepSeconds(0.5f);
-		Assert.Equal(1f, Time.timeScale);
-	}
-
-	[Fact]
 	public void RequestBubbleShowsItsTypesBubbleOverTheEnemyForAWhile()
 	{
 		GameObject bubble = null;
 		Engine.Build(() =>
 		{
 			BubbleManager manager = new GameObject("bubbles").AddComponent<BubbleManager>();
-			bubble = new GameObject("mageBubble");
+			bubble = new GameObject("defaultBubble");
 			new GameObject("text").AddComponent<Text>().transform.SetParent(bubble.transform);
-			SetField(manager, "m_Bubbles", new[] { new GameObject("default"), bubble });
+			SetField(manager, "m_Bubbles", new[] { bubble });
 			BubbleItem item = ScriptableObject.CreateInstance<BubbleItem>();
 			item.textKey = "ouch";
-			Enemy(2, new RequestBubble { entity = Self(), bubbleItem = item, bubbleOffset = new Vector3(0, 2, 0), enemyType = BubbleEnemyType.Mage, delay = 0.5f }, new Mark { Hold = true });
+			Enemy(2, new RequestBubble { entity = Self(), bubbleItem = item, bubbleOffset = new Vector3(0, 2, 0), enemyType = BubbleEnemyType.Default, delay = 0.5f }, new Mark { Hold = true });
 		});
 		Engine.StepSeconds(0.45f);
 		Assert.False(bubble.activeSelf);

@@ -466,19 +466,12 @@ public class GolemTests : EngineTest
     }
 
     [Fact]
-    public void RollWaitsItsCooldownAndTheCinematicDoublePressRollsOnce()
+    public void RollWaitsItsCooldownBeforeASwipeRollsAgain()
     {
         BuildGolem();
         int rolls = 0;
         user.onRoll += () => rolls++;
-        GameplayCinematic cinematic = null;
-        Engine.Build(() =>
-        {
-            cinematic = new GameObject("cinematic").AddComponent<GameplayCinematic>();
-            SetField(cinematic, "m_CinematicAnimator", cinematic.gameObject.AddComponent<Animator>());
-            SetField(cinematic, "m_MovementGesture", Object.FindObjectOfType<PlayerMovementGesture>());
-        });
-        cinematic.Roll();
+        Swipe(new Vector2(0, -200));
         Engine.StepSeconds(0.6f);
         Assert.Equal(1, rolls);
         Assert.False(motor.IsRolling);

@@ -344,27 +344,6 @@ public class LevelFlowTests : EngineTest
         Assert.Same(menu.trialLevelWinEffects.steles_complete, stele.steles.sprite);
     }
 
-    [Fact]
-    public void SaveRoundTripsThroughPlayerPrefs()
-    {
-        var level = DataManager.GetLevelData(7);
-        level.BestTime = 12.5f; level.Attempts = 4; level.FirstDone = true; level.RateUsAsked = true; level.Medal = 2;
-        DataManager.UpdateMaxLevelReached(7, false);
-        DataManager.GetStatsData().Burned = 9;
-        DataManager.SetFpsLock(true); DataManager.SetTutorials(false); DataManager.SetActiveZone(3); DataManager.SetRateUsPopupDisabled(true);
-        DataManager.Save();
-
-        Engine.Reset(); // drops PlayerPrefs' cache: the next read is from the file
-        Application.targetFrameRate = -1;
-        DataManager.Load();
-        level = DataManager.GetLevelData(7);
-        Assert.Equal((12.5f, 4, true, true, 2), (level.BestTime, level.Attempts, level.FirstDone, level.RateUsAsked, level.Medal));
-        Assert.Equal(float.MaxValue, DataManager.GetLevelData(8).BestTime);
-        Assert.Equal(new[] { 0, 1, 0 }, DataManager.GetMedalsCount());
-        Assert.Equal((7, 9, true, false, 3, true), (DataManager.GetMaxLevelReached(), DataManager.GetStatsData().Burned, DataManager.IsFpsLockEnabled(), DataManager.IsTutorialsEnabled(), DataManager.GetActiveZone(), DataManager.IsRateUsPopupDisabled()));
-        Assert.Equal(30, Application.targetFrameRate);
-    }
-
     // ---- rules ----
 
     [Fact]

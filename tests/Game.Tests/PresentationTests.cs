@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using Stubs;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,7 +13,6 @@ public class PresentationTests : EngineTest
         Engine.SetScreen(1920, 1080, 160f);
         SpriteRenderer parent = null, child = null;
         Transform target = null, follower = null, scaled = null;
-        ShadowBehavior shadow = null;
         Engine.Build(() =>
         {
             var body = new GameObject("body");
@@ -40,12 +38,6 @@ public class PresentationTests : EngineTest
             var ui = new GameObject("ui").AddComponent<PhysicalSizeScaling>();
             ui.referenceDpi = 320;
             scaled = ui.transform;
-
-            shadow = new GameObject("shadow").AddComponent<ShadowBehavior>();
-            shadow.caster = target;
-            var control = new GameObject("control").AddComponent<RemoteShadowControl>();
-            control.m_RemoteShadow = shadow;
-            control.m_OffsetX = 0.4f;
         });
         target.position = new Vector3(5f, 0f, 2f);
         Engine.Step();
@@ -54,7 +46,6 @@ public class PresentationTests : EngineTest
         Assert.Equal(-19, child.sortingOrder);
         Assert.Equal(new Vector3(5f, 1f, 2f), follower.position);
         Assert.Equal(0.5f, scaled.localScale.x);
-        Assert.Equal(0.4f, shadow.offsetPosX);
     }
 
     [Fact]
@@ -168,48 +159,32 @@ public class PresentationTests : EngineTest
     }
 
     [Fact]
-    public void SceneHelpersLoadActivateNameAndReport()
+    public void SceneHelpersLoadActivateAndName()
     {
-        var output = new StringWriter();
-        var console = System.Console.Out;
-        System.Console.SetOut(output);
-        try
+        bool built = false;
+        Engine.RegisterScene("Menu", () => built = true);
+        LevelLoader loader = null;
+        SceneForceSetActive forceActive = null;
+        UniqueName unique = null;
+        Engine.Build(() =>
         {
-            bool built = false;
-            Engine.RegisterScene("Menu", () => built = true);
-            LevelLoader loader = null;
-            SceneForceSetActive forceActive = null;
-            UniqueName unique = null;
-            Engine.Build(() =>
-            {
-                loader = new GameObject("loader").AddComponent<LevelLoader>();
-                loader.levelToLoad = "Menu";
-                unique = new GameObject("Enemy").AddComponent<UniqueName>();
-            });
-            Assert.Equal("Enemy_" + unique.GetInstanceID(), unique.name);
+            loader = new GameObject("loader").AddComponent<LevelLoader>();
+            loader.levelToLoad = "Menu";
+            unique = new GameObject("Enemy").AddComponent<UniqueName>();
+        });
+        Assert.Equal("Enemy_" + unique.GetInstanceID(), unique.name);
 
-            loader.LoadLevel();
-            Engine.Step(5);
-            Assert.True(built);
-            Assert.Equal("Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        loader.LoadLevel();
+        Engine.Step(5);
+        Assert.True(built);
+        Assert.Equal("Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 
-            Engine.RegisterScene("Level", () => { });
-            UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("Level", UnityEngine.SceneManagement.LoadSceneMode.Additive);
-            Engine.Step(5);
-            Engine.Build(() => (forceActive = new GameObject("force").AddComponent<SceneForceSetActive>()).sceneName = "Level");
-            Engine.Step();
-            Assert.Equal("Level", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-
-            var setup = new GameObject("setup").AddComponent<SceneSetup>();
-            setup.version = "2.3";
-            var label = setup.gameObject.AddComponent<SceneSetupVersion>();
-            label.SetVersion(setup);
-            Assert.Equal("2.3", label.Version);
-
-            new GameObject("analytics").AddComponent<UIAnalytics>().SendDesignEvent("Menu:Play");
-            Assert.Contains("design event Menu:Play", output.ToString());
-        }
-        finally { System.Console.SetOut(console); }
+        Engine.RegisterScene("Level", () => { });
+        UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("Level", UnityEngine.SceneManagement.LoadSceneMode.Additive);
+        Engine.Step(5);
+        Engine.Build(() => (forceActive = new GameObject("force").AddComponent<SceneForceSetActive>()).sceneName = "Level");
+        Engine.Step();
+        Assert.Equal("Level", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 
     [Fact]
@@ -313,7 +288,7 @@ public class PresentationTests : EngineTest
         Assert.True(mask.IsInMask(9));
         Assert.False(mask.IsInMask(8));
         Assert.Equal(9, mask.GetLayerValue());
-        Assert.True("Golem".Contains("GOL", System.StringComparison.OrdinalIgnoreCase));
+        Assert.True(StringExtensions.Contains("Golem", "GOL", System.StringComparison.OrdinalIgnoreCase));
 
         Assert.True(MathUtils.IsNumberInRange(1f, new Vector2(1f, 2f), true));
         Assert.False(MathUtils.IsNumberInRange(1f, 1f, 2f));

@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class ShopTests : EngineTest, IDisposable
+public class ShopTests : EngineTest
 {
     const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
     static readonly Color Lacking = new Color(1f, 0f, 0f, 1f);
@@ -65,19 +65,6 @@ public class ShopTests : EngineTest, IDisposable
     {
         DataManager.AddOwnedItem("item_1", 1);
         DataManager.AddOwnedItem("item_2", 1);
-    }
-
-    // Ends the world as an unload does (Engine.Reset sends no OnDestroy), so static events keep none of its listeners.
-    static void EndWorld()
-    {
-        Assert.Empty(Engine.Errors);
-        foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>()) if (t.parent == null) UnityEngine.Object.DestroyImmediate(t.gameObject);
-    }
-
-    void IDisposable.Dispose()
-    {
-        EndWorld();
-        Dispose();
     }
 
     // The menu's shop: catalogue, managers, popups and the trinket panel.
@@ -319,7 +306,7 @@ public class ShopTests : EngineTest, IDisposable
         shopManager.BuyItem(items[1]);
         InventoryManager.instance.Equip(InventoryManager.instance.Items[1]);
 
-        EndWorld();
+        Assert.Empty(Engine.Errors);
         Engine.Reset();
         DataManager.Load();
         Engine.Build(BuildShop);
