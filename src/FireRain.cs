@@ -108,9 +108,8 @@ public partial class FireRain : MonoBehaviour
                 fireballPool.PutObject(fireball.gameObject);
 			} else {
 				Vector3 position = fireball.position;
-                // The fall is clamped at world y 0, so a rain placed below zero keeps a fireball
-                // stuck at 0 rather than ending it.
-                position.y = Mathf.Max(fireball.position.y - distancePerSecond, 0);
+                // The fall is clamped at this object's height, so the next frame ends it.
+                position.y = Mathf.Max(fireball.position.y - distancePerSecond, cacheTransform.position.y);
 				fireball.position = position;
 			}
 		}

@@ -171,9 +171,9 @@ public class MageSoinBoostAreaHandler : MonoBehaviour, ColliderNotifier.ITrigger
 	{
 		for(int i = boostSources.Count - 1; i >= 0; i--)
 		{
-			// Areas deactivated while touching never fire a trigger exit, so they are removed
-			// here.
-			if (!boostSources[i].activeSelf)
+			// Areas deactivated or destroyed while touching never fire a trigger exit, so they are
+			// removed here.
+			if (boostSources[i] == null || !boostSources[i].activeSelf)
 			{
 				RemoveBoostSource(boostSources[i]);
 			}
@@ -188,16 +188,18 @@ public class MageSoinBoostAreaHandler : MonoBehaviour, ColliderNotifier.ITrigger
 	{
 		boostSources.Remove(boostSource);
 		if (boostSources.Count == 0) {
-			var mageSoinBoostArea = boostSource.GetComponent<MageSoinBoostArea>();
-			if (mageSoinBoostArea == null)
+			// A destroyed area has no duration left to wait for.
+			var mageSoinBoostArea = boostSource != null ? boostSource.GetComponent<MageSoinBoostArea>() : null;
+			if (boostSource != null && mageSoinBoostArea == null)
 			{
 				Debug.Log("BoostArea not found");
 				return;
 			}
-			// A coroutine cannot start while inactive, so the restore happens at once instead.
-			if (mageSoinBoostArea.additionalDuration > 0 && gameObject.activeInHierarchy) {
+			// A coroutine cannot start while inactive, so the restore happens at once instead, and
+			// only if the boost was applied.
+			if (mageSoinBoostArea != null && mageSoinBoostArea.additionalDuration > 0 && gameObject.activeInHierarchy) {
 				StartCoroutine(DisableBoostDelayed(mageSoinBoostArea));
-			} else {
+			} else if (boostActive) {
 				DisableBoost();
 			}
 		}

@@ -67,19 +67,22 @@ public class EnemyTests : EngineTest
 				new MoveToOffsetDestinationInterval { destinationObject = c, offsetToDestination = d, refreshInterval = 10f }, mark,
 				// Charges 2 past the target on x.
 				new ChargeToDestination { destinationVector = new Vector3(6, 0, 3), additionalDistance = 2f, acceleration = 40f }, mark,
+				// Measured from the agent itself, refreshed every tick: it goes to a and succeeds there.
+				new MoveToOffsetDestination { destinationObject = a, offsetToDestination = Self(), successOnArrived = true, flipScriptObj = Self(), facingRight = Facing() }, mark,
 				new SetNavMeshAgentEnabled { navMeshAgentObj = tree.gameObject, enabled = false });
 		});
 		Engine.StepSeconds(0.3f);
 		Assert.Empty(mark.Reached);
 		Assert.Equal(-1f, tree.transform.localScale.x);
-		Engine.StepSeconds(5f);
+		Engine.StepSeconds(9f);
 
-		Assert.Equal(5, mark.Reached.Count);
+		Assert.Equal(6, mark.Reached.Count);
 		Near(new Vector3(-4, 0, 0), mark.Reached[0]);
 		Near(new Vector3(-4, 0, 3), mark.Reached[1]);
 		Near(new Vector3(-2, 0, 3), mark.Reached[2], 0.42f);
 		Near(new Vector3(0, 0, 3), mark.Reached[3], 0.63f);
 		Near(new Vector3(8, 0, 3), mark.Reached[4], 0.3f);
+		Near(new Vector3(-4, 0, 0), mark.Reached[5]);
 		Assert.False(tree.GetComponent<NavMeshAgent>().enabled);
 	}
 
@@ -346,10 +349,16 @@ public class EnemyTests : EngineTest
 			body.useGravity = false;
 			body.velocity = new Vector3(-2, 0, 0);
 			prefab.AddComponent<ProjectileAttack>().Projectile.speed = 10f;
-			tree = Enemy(0, new ShootProjectile { shooterBody = Self(), targetToShoot = golem.gameObject, isFacingRight = Facing(), flipScriptObj = Self(), projectilePrefab = prefab, shootStartPositionTransform = At(0, 0, 0, "muzzle").transform, anticipateTargetMoves = true });
+			tree = Enemy(0, new ShootProjectile { shooterBody = Self(), targetToShoot = N<SharedGameObject>("target"), isFacingRight = Facing(), flipScriptObj = Self(), projectilePrefab = prefab, shootStartPositionTransform = At(0, 0, 0, "muzzle").transform, anticipateTargetMoves = true });
+			// A post standing still is the first target.
+			GameObject post = At(6, 0, 0, "post");
+			post.AddComponent<Rigidbody>().isKinematic = true;
+			tree.SetVariableValue("target", post);
 		});
 		Engine.Step();
-		tree.enabled = false; // one shot
+		tree.SetVariableValue("target", golem.gameObject);
+		Engine.Step();
+		tree.enabled = false; // one shot at the golem, led by its own velocity
 		Engine.StepSeconds(1.2f);
 		Assert.Equal(35f, golem.CurrentHealth);
 	}
@@ -479,6 +488,12 @@ public class EnemyTests : EngineTest
 		});
 		Engine.Step();
 		AssertBoost(handler, false);
+		// Entered and left while the enemy is inactive: the boost never started, so nothing is restored.
+		handler.gameObject.SetActive(false);
+		handler.OnTriggerEnter(area1.GetComponent<Collider>());
+		handler.OnTriggerExit(area1.GetComponent<Collider>());
+		handler.gameObject.SetActive(true);
+		AssertBoost(handler, false);
 		area1.transform.position = area2.transform.position = Vector3.zero;
 		Engine.Step(2);
 		AssertBoost(handler, true);
@@ -494,6 +509,13 @@ public class EnemyTests : EngineTest
 		AssertBoost(handler, true);
 		area1.transform.position = new Vector3(20, 0, 0);
 		Engine.StepSeconds(1.1f);
+		AssertBoost(handler, false);
+		// An area destroyed while inside, as an expiring spell area is, ends the boost at once.
+		area1.transform.position = Vector3.zero;
+		Engine.Step(2);
+		AssertBoost(handler, true);
+		Object.Destroy(area1);
+		Engine.Step(2);
 		AssertBoost(handler, false);
 	}
 

@@ -29,6 +29,7 @@ namespace BehaviorDesigner.Runtime.Tasks.GolemRage.UnityCharacterController
         private Transform offetToDestinationTransform;
 
         private float waitForRefresh = 0f;
+        private bool hasDestination = false;
 
         [Tooltip("LookAtDestinationObject")]
         public SharedBool lookAtDestination = true;
@@ -60,8 +61,8 @@ namespace BehaviorDesigner.Runtime.Tasks.GolemRage.UnityCharacterController
 
             if (navMeshAgent.enabled)
             {
-                // Arrival is only checked while a destination interval is open.
-                if (waitForRefresh > 0)
+                // Arrival is checked once this run has set a destination, whatever the interval.
+                if (hasDestination)
                 {
                     if (HasArrived())
                     {
@@ -82,6 +83,7 @@ namespace BehaviorDesigner.Runtime.Tasks.GolemRage.UnityCharacterController
                         FaceTarget(destinationTransform.position);
                     // An interval of 0 or less sets a new destination every tick.
                     waitForRefresh = refreshDestinationInterval.Value;
+                    hasDestination = true;
                 }
                 else
                 {
@@ -96,6 +98,7 @@ namespace BehaviorDesigner.Runtime.Tasks.GolemRage.UnityCharacterController
         {
             base.OnEnd();
             waitForRefresh = 0f;
+            hasDestination = false;
         }
     }
 }

@@ -58,17 +58,15 @@ namespace BehaviorDesigner.Runtime.Tasks.GolemRage.UnityCharacterController
 
             GameObject newTargetToShoot = targetToShoot.Value;
             // Target data is refreshed only when the shared target changes. The rigidbody is used
-            // only to lead ReachTarget shots and is looked up while unset: own component first,
-            // then children.
+            // only to lead ReachTarget shots and is looked up for each new target: own component
+            // first, then children.
             if (newTargetToShoot != prevTargetToShoot) {
                 prevTargetToShoot = newTargetToShoot;
                 targetToShootTransform = newTargetToShoot.transform;
                 if (shootMethod == ShootMethod.ReachTarget || shootMethod == ShootMethod.ReachTargetXOnly) {
+                    targetRigidbody = newTargetToShoot.GetComponent<Rigidbody>();
                     if (targetRigidbody == null) {
-                        targetRigidbody = newTargetToShoot.GetComponent<Rigidbody>();
-                        if (targetRigidbody == null) {
-                            targetRigidbody = newTargetToShoot.GetComponentInChildren<Rigidbody>();
-                        }
+                        targetRigidbody = newTargetToShoot.GetComponentInChildren<Rigidbody>();
                     }
                 }
             }

@@ -15,13 +15,15 @@ namespace BehaviorDesigner.Runtime.Tasks.GolemRage.UnityCharacterController
         public override TaskStatus OnUpdate()
         {
             Vector3 spawnPos = spawnPosition.Value;
+            Vector3 givenPos = spawnPos;
             spawnPos.x += offsetX.Value;
             spawnPos.y = 0.1f;
-            // Written back into the shared variable, so repeated runs add the offset again: x 2
-            // with offset 1.5 gives 3.5, then 5.
+            // Written into the shared variable for the spawn only, then given back, so repeated runs
+            // spawn at the same offset: x 2 with offset 1.5 gives 3.5 each time.
             spawnPosition.Value = spawnPos;
-        
-            return base.OnUpdate();
+            TaskStatus status = base.OnUpdate();
+            spawnPosition.Value = givenPos;
+            return status;
         }
 
         public override void OnReset()
