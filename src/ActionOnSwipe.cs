@@ -15,6 +15,13 @@ public class ActionOnSwipe : MonoBehaviour
 		m_SwipeGesture.OnSwipeEnd += OnSwipeUpdate;
 	}
 
+	// The gesture may outlive this component.
+	public void OnDestroy()
+	{
+		m_SwipeGesture.OnSwipeMoved -= OnSwipeUpdate;
+		m_SwipeGesture.OnSwipeEnd -= OnSwipeUpdate;
+	}
+
 	/// <summary>
 	/// Called both while the swipe moves and when it ends, so a swipe can fire as soon as it
 	/// crosses the threshold rather than only on release.

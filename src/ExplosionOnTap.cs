@@ -4,7 +4,7 @@ public class ExplosionOnTap : MonoBehaviour
 {
 	[SerializeField]
 	private float m_HoldDelay = 0.3f;
-	private bool m_HoldAvailable = true;
+	private bool m_HoldAvailable;
 
 	[SerializeField]
 	private DoubleTapGesture m_DoubleTapGesture;
@@ -35,8 +35,8 @@ public class ExplosionOnTap : MonoBehaviour
         nextExplosionDelay -= Time.unscaledDeltaTime;
         nextHoldExplosionDelay -= Time.unscaledDeltaTime;
 
-		// m_HoldAvailable starts true and is cleared here, so HoldExplosionAttack runs at most
-		// once, on the first Update, and only if its own checks pass then.
+		// m_HoldAvailable starts false and is cleared here, so a hold explosion is never
+		// enqueued without a hold.
 		if (m_HoldAvailable)
 		{
 			m_HoldAvailable = false;

@@ -17,9 +17,8 @@ public class FullRageSound : MonoBehaviour {
 	
 	private void OnRageChanged(float newValue)
 	{
-		// This compares the previous value with the literal 100, not with maxRage, so the sound
-		// only repeats correctly when maxRage is 100.
-		if (rageHolder.maxRage == newValue && _lastValue != 100)
+		// Plays once on reaching maxRage, not again while rage stays there.
+		if (rageHolder.maxRage == newValue && _lastValue != rageHolder.maxRage)
 		{
 			audioSource.Play();
 		}

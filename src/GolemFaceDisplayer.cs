@@ -40,7 +40,7 @@ public class GolemFaceDisplayer : MonoBehaviour
         {
             container.sprite = happyFace;
         }
-        else if (health < 0.8 && rage >= 0.5)
+        else if (health < 0.8 && health >= 0.5)
         {
             container.sprite = neutralFace;
         }

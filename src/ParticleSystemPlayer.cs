@@ -85,6 +85,8 @@ public class ParticleSystemPlayer : MonoBehaviour
     
     public void StopAll()
     {
+        // The pending returns stop too, so a copy played again is not sent back early.
+        StopAllCoroutines();
         // Entries may be destroyed objects. Unity's null check skips them.
         for (int i = 0; i < playingParticles.Count; i++)
         {

@@ -10,8 +10,8 @@ public class PhysicalSizeScaling : MonoBehaviour
     void Start()
     {
         // Only ever shrinks: 160 dpi against a reference of 320 halves the scale, while denser
-        // screens keep 1.
-        var scale = Mathf.Min(Screen.dpi / referenceDpi, 1f);
+        // screens, and screens that report no dpi (0), keep 1.
+        var scale = Screen.dpi > 0 ? Mathf.Min(Screen.dpi / referenceDpi, 1f) : 1f;
         transform.localScale *= scale;
     }
     #endregion

@@ -148,11 +148,11 @@ public class PlayerMovementGesture : InputGesture
                         break;
                     }
                 case TouchPhase.Ended:
+                case TouchPhase.Canceled:
                     {
                         if (touch.fingerId == _fingerId)
                         {
-                            // Canceled touches are not handled, so a canceled finger stays
-                            // tracked.
+                            // A canceled touch ends the press as a lifted finger does.
                             _fingerId = -1;
                             s_Pressed = false;
                         }

@@ -35,7 +35,11 @@ public class SingleAttackZone : MonoBehaviour
         CharacterAttackUserControl control = FindAttackControl(collider);
         if (control != null)
         {
-            // Clears whichever zone is registered, even one that entered after this zone.
+            // Clears only this zone: a zone entered after it stays registered, and rolling blocked.
+            if (control.SingleAttackZone != this)
+            {
+                return;
+            }
             control.SingleAttackZone = null;
         }
 

@@ -169,10 +169,11 @@ public class SwipeGesture : InputGesture {
                         break;
                     }
                 case TouchPhase.Ended:
+                case TouchPhase.Canceled:
                     {
                         if (touch.fingerId == _fingerId)
                         {
-                            // Cleared before OnSwipeEnd, so a handler may start tracking again.
+                            // A canceled touch ends the swipe too. Cleared before OnSwipeEnd, so a handler may start tracking again.
                             _fingerId = -1;
 
                             if (OnSwipeEnd != null)

@@ -162,8 +162,7 @@ public class TapGesture : InputGesture
                     }
                 case TouchPhase.Ended:
                     {
-                        // Moved and canceled phases are ignored, so movement is judged from start
-                        // and end only.
+                        // Moved phases are ignored, so movement is judged from start and end only.
                         if (touch.fingerId == _fingerId)
                         {                            
                             // Cleared before callbacks, so handlers may see a new press start.
@@ -182,6 +181,16 @@ public class TapGesture : InputGesture
                             }
                         }
 
+                        break;
+                    }
+                case TouchPhase.Canceled:
+                    {
+                        // A canceled touch is no tap: the press is only released.
+                        if (touch.fingerId == _fingerId)
+                        {
+                            _fingerId = -1;
+                            m_Pressed = false;
+                        }
                         break;
                     }
             }

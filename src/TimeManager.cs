@@ -15,6 +15,7 @@ public class TimeManager : Singleton<TimeManager>
     private float originalFixedDeltaTime;
 
     private AccessPriority m_CurrentAccessPriority;
+    private Coroutine m_DelayedReset;
 
     protected override void Awake()
     {
@@ -41,6 +42,9 @@ public class TimeManager : Singleton<TimeManager>
 
         if (accessPriority < m_CurrentAccessPriority) return false;
 
+        // A delayed reset from an earlier scale would end this one early.
+        if (m_DelayedReset != null) StopCoroutine(m_DelayedReset);
+
         Time.timeScale = timeScale;
         // Physics step follows the scale, e.g. scale 0.5 gives a 0.01 s step.
         Time.fixedDeltaTime = 0.02f * timeScale;
@@ -61,7 +65,7 @@ public class TimeManager : Singleton<TimeManager>
 
         if (delay > 0f)
         {
-            StartCoroutine(ResetTimeScaleDelayed(accessPriority, delay));
+            m_DelayedReset = StartCoroutine(ResetTimeScaleDelayed(accessPriority, delay));
         }
         else
         {

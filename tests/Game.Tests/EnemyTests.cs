@@ -398,6 +398,11 @@ public class EnemyTests : EngineTest
 		fx.Play();
 		Assert.Same(spawned, Active("spark(Clone)"));
 		Assert.Equal(new Vector3(2, 1, 0), spawned.position); // back under its parent where it was
+		Engine.StepSeconds(0.5f);
+		fx.StopAll();
+		fx.Play(); // the same copy again: the stopped play's wait no longer sends it back
+		Engine.StepSeconds(0.6f);
+		Assert.True(smoke.gameObject.activeSelf);
 		for (int i = 0; i < 21; i++) fx.Play(); // no cap: a new instance whenever none is free
 		fx.enabled = false;
 		Assert.False(smoke.gameObject.activeSelf);

@@ -286,6 +286,7 @@ public class GolemTests : EngineTest
         });
         Engine.Step();
 
+        rage.AddRage(10f);        // some rage: the face still follows health
         enemyAttack.damage = 30f; // a first hit from full health to a quarter
         enemyAttack.Activate();
         Engine.StepSeconds(0.3f);
@@ -353,6 +354,14 @@ public class GolemTests : EngineTest
         });
         a.GetComponent<Rigidbody>().isKinematic = b.GetComponent<Rigidbody>().isKinematic = true;
         hitboxes["Explosion"].stun = true;
+        // Hold explosions on, on a gesture that is never touched: none comes by itself.
+        player.GolemConfig.explosionAttack.canUseHold = true;
+        Engine.Build(() =>
+        {
+            var untouched = new GameObject("untouched double tap").AddComponent<DoubleTapGesture>();
+            SetField(untouched, "m_TapGesture", Gesture<TapGesture>(0, 0, 0, 0));
+            SetField(SetField(new GameObject("hold explosion").AddComponent<ExplosionOnTap>(), "m_DoubleTapGesture", untouched), "m_EnableHoldAttack", true);
+        });
         Engine.Step();
 
         Tap(PunchPoint, 3);
@@ -373,6 +382,23 @@ public class GolemTests : EngineTest
         Tap(ExploPoint, 2);
         Tap(ExploPoint, 2);
         Assert.Equal(new[] { "Punch", "Explosion", "Explosion" }, newAttacks);
+    }
+
+    [Fact]
+    public void ACanceledTouchFreesEveryGestureForTheNextFinger()
+    {
+        BuildGolem();
+        foreach (var point in new[] { new Vector2(200, 500), PunchPoint, SwipePoint })
+        {
+            Engine.SetTouches(new Touch(2, point, TouchPhase.Began));
+            Engine.Step();
+            Engine.SetTouches(new Touch(2, point, TouchPhase.Canceled));
+            Engine.Step(20);
+        }
+        Assert.False(PlayerMovementGesture.Pressed);
+        Tap(PunchPoint);
+        Swipe(new Vector2(200, 0));
+        Assert.Equal(new[] { "Punch", "Grab" }, newAttacks);
     }
 
     [Fact]

@@ -46,6 +46,12 @@ public class PresentationTests : EngineTest
         Assert.Equal(-19, child.sortingOrder);
         Assert.Equal(new Vector3(5f, 1f, 2f), follower.position);
         Assert.Equal(0.5f, scaled.localScale.x);
+
+        Engine.SetScreen(1920, 1080, 0f); // a screen that reports no dpi keeps the size
+        Engine.Build(() => (scaled = new GameObject("ui").AddComponent<PhysicalSizeScaling>().transform).GetComponent<PhysicalSizeScaling>().referenceDpi = 320);
+        Engine.Step();
+        Engine.SetScreen(1920, 1080, 320f);
+        Assert.Equal(Vector3.one, scaled.localScale);
     }
 
     [Fact]
