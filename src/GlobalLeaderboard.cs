@@ -1,7 +1,7 @@
 using UnityEngine;
 using MainMenu;
 
-public class GlobalLeaderboard : MonoBehaviour
+public class GlobalLeaderboard
 {
     private readonly SocialManager _socialManager;
     private readonly string _leaderboard;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using MainMenu;
 
-public class LevelLeaderboards : MonoBehaviour
+public class LevelLeaderboards
 {
     private readonly SocialManager _socialManager;
     private readonly Dictionary<int, string> _leaderboards;

@@ -17,8 +17,18 @@ public class MainMenuMusics : MonoBehaviour
 	public void Awake()
 	{
 		audioSource.volume = Volume.MusicVolume;
-		// The lambda is never removed from the static event.
-		Volume.onMusicVolumeChanged += value => audioSource.volume = value;
+		Volume.onMusicVolumeChanged += OnMusicVolumeChanged;
+	}
+
+	// The static event outlives the menu scene.
+	public void OnDestroy()
+	{
+		Volume.onMusicVolumeChanged -= OnMusicVolumeChanged;
+	}
+
+	private void OnMusicVolumeChanged(float value)
+	{
+		audioSource.volume = value;
 	}
 
 	public void OnEnable()

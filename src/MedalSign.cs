@@ -29,6 +29,12 @@ public class MedalSign : MonoBehaviour
         StatsTracker.OnGoldMedalCountChangedEvent += UpdateText;
     }
 
+    // The static event outlives the sign's scene.
+    public void OnDestroy()
+    {
+        StatsTracker.OnGoldMedalCountChangedEvent -= UpdateText;
+    }
+
     public void Start()
     {
         int medalCount = 0;

@@ -55,9 +55,10 @@ public class NotificationPanel : MonoBehaviour
 
         m_TotalTrialAmountText.text = "/" + MainMenu.LevelManager.Instance.trialLevels.Count.ToString();
         m_CurrentTrialAmountText.text = currentTrialAmount.ToString();
-        // This does not update m_GlobalProgress, so a later animated increment starts from
-        // whatever value was stored before.
-        m_GlobalProgressText.text = GetPercentDisplayFormat(DataManager.GetGlobalProgressWithTrialAmount(currentTrialAmount));
+        // The stored progress starts at the pre-trial value so IncrementProgressAnimated counts up
+        // from there.
+        m_GlobalProgress = DataManager.GetGlobalProgressWithTrialAmount(currentTrialAmount);
+        m_GlobalProgressText.text = GetPercentDisplayFormat(m_GlobalProgress);
 
         StartCoroutine(ShowTrialNotifAnimDelayed(m_TrialNotifDelay));
     }

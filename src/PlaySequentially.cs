@@ -25,6 +25,7 @@ public class PlaySequentially : MonoBehaviour
     public List<_InternalAudioPart> parts;
 
     private List<AudioSource> _sources;
+    private readonly List<Action<float>> _volumeHandlers = new List<Action<float>>();
 
     private bool _playing = false;
 
@@ -52,11 +53,14 @@ public class PlaySequentially : MonoBehaviour
             if (audioType == AudioType.Music)
             {
                 source.volume = Volume.MusicVolume;
-                // Music sources follow later volume changes; Fx sources keep the volume read here.
-                Volume.onMusicVolumeChanged += value =>
+                // Music sources follow later volume changes until destroyed; Fx sources keep the
+                // volume read here.
+                Action<float> handler = value =>
                 {
                     source.volume = value;
                 };
+                Volume.onMusicVolumeChanged += handler;
+                _volumeHandlers.Add(handler);
             }
             else
             {
@@ -70,6 +74,11 @@ public class PlaySequentially : MonoBehaviour
             tr.localScale = Vector3.one;
             tr.localPosition = Vector3.zero;
         }
+    }
+
+    public void OnDestroy()
+    {
+        foreach (var handler in _volumeHandlers) Volume.onMusicVolumeChanged -= handler;
     }
 
     public void Play()

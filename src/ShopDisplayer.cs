@@ -141,8 +141,7 @@ public class ShopDisplayer : MonoBehaviour {
         bool hasEnoughMoney = Singleton<ShopManager>.instance.GetAvailableGold() >= m_DisplayedItem.Price;
         bool hasCompleteEnoughTrial = DataManager.GetCompletedTrialLevelCount() >= m_DisplayedItem.TrialsRequired;
 
-        // The lock colour is applied per requirement, but both are restored only when both are
-        // met.
+        // The lock colour is applied per requirement, and each met one shows in its normal colour.
         if (hasEnoughMoney && hasCompleteEnoughTrial)
         {
             m_RequiredGoldIcon.color = Color.white;
@@ -167,11 +166,21 @@ public class ShopDisplayer : MonoBehaviour {
                 m_RequiredGoldIcon.color = m_UnsufficientMoneyColor;
                 m_RequiredGoldText.color = m_UnsufficientMoneyColor;
             }
+            else
+            {
+                m_RequiredGoldIcon.color = Color.white;
+                m_RequiredGoldText.color = m_NormalGoldTextColor;
+            }
 
             if (!hasCompleteEnoughTrial)
             {
                 m_RequiredTrialsIcon.color = m_UnsufficientMoneyColor;
                 m_RequiredTrialsText.color = m_UnsufficientMoneyColor;
+            }
+            else
+            {
+                m_RequiredTrialsIcon.color = Color.white;
+                m_RequiredTrialsText.color = m_NormalTrialsTextColor;
             }
 
 

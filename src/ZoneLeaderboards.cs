@@ -3,7 +3,7 @@ using UnityEngine;
 using MainMenu;
 
 
-public class ZoneLeaderboards : MonoBehaviour
+public class ZoneLeaderboards
 {
     private readonly SocialManager _socialManager;
     private readonly Dictionary<int, string> _leaderboards;

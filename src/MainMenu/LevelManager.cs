@@ -157,7 +157,7 @@ namespace MainMenu
 
         /// <summary>
         /// The traveler is refilled from _lastLevel before the reload because the new scene reads
-        /// it; Load resets _NbRestart to 0, so this count holds only until that reset.
+        /// it; _NbRestart counts up until a level is started from the map again.
         /// </summary>
         public void OnRestart()
         {
@@ -285,10 +285,13 @@ namespace MainMenu
             if (levelVictory.unlockedNewLevel)
             {
                 // Level ids index straight into levels; when no next entry exists only the medal
-                // burst plays, avoiding an out-of-range index.
+                // burst plays, for a better medal, avoiding an out-of-range index.
                 if (levelVictory.level.levelId + 1 >= levels.Count)
                 {
-                    StartCoroutine(Burst(levels[levelVictory.level.levelId]));
+                    if (levelVictory.betterMedal)
+                    {
+                        StartCoroutine(Burst(levels[levelVictory.level.levelId]));
+                    }
                 }
                 else
                 {
@@ -370,6 +373,7 @@ namespace MainMenu
 
         public void OnStartRunning(LevelPanel levelPanel)
         {
+            _NbRestart = 0;
             StartCoroutine(Load(levelPanel.level.sceneName));
         }
 
@@ -377,6 +381,7 @@ namespace MainMenu
         {
             DataManager.LevelData data = DataManager.GetLevelData(level.levelId);
             LevelProgressionSceneTraveler.Set(level, data);
+            _NbRestart = 0;
             StartCoroutine(Load(level.sceneName, true));
         }
 
@@ -409,10 +414,6 @@ namespace MainMenu
         /// </summary>
         private IEnumerator Load(string sceneName, bool isTrial = false)
         {
-            // Resetting these before the debounce check means a rejected second call still clears
-            // the restart count and overwrites the trial flag.
-            _NbRestart = 0;
-            _IsCurrentLevelTrial = isTrial;
             // Calls within 1 second of the previous start are ignored, so double taps do not begin
             // two loads.
             if (_lastTimeStartLevel + 1f > Time.time)
@@ -420,6 +421,7 @@ namespace MainMenu
                 yield break;
             }
             _lastTimeStartLevel = Time.time;
+            _IsCurrentLevelTrial = isTrial;
 
             yield return StartCoroutine(BlackScreenIn());
 
@@ -480,9 +482,8 @@ namespace MainMenu
                 transitionScreen.UpdateProgress(progress);
                 if (_loadSceneAsync.progress == .9f)
                 {
-                    // Called every frame while progress sits at 0.9 until the load finishes, so
-                    // the activation coroutine may start more than once.
-                    OnStartLevelLoadingButtonClicked();
+                    // Waited for, so the activation runs once before the load is checked again.
+                    yield return StartCoroutine(StartLevelActivationCo());
                 }
                 yield return null;
             }

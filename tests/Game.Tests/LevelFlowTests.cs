@@ -340,6 +340,10 @@ public class LevelFlowTests : EngineTest
         Engine.StepSeconds(1f);
         Assert.True(menu.trialLevelWinEffects.animator.GetBool("start"));
         Assert.Equal(("0", "/1"), (Note("m_CurrentTrialAmountText"), Note("m_TotalTrialAmountText")));
+        string before = Note("m_GlobalProgressText");
+        ((NotificationPanel)typeof(LevelManager).GetField("m_NotificationPanel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu)).DisplayCurrentGlobalProgress(); // from its animation
+        Engine.Step();
+        Assert.True(float.Parse(Note("m_GlobalProgressText").TrimEnd('%')) >= float.Parse(before.TrimEnd('%')), before); // counts up from what was shown
         menu.trialLevelWinEffects.SwitchStele(); // from its animation
         Assert.Same(menu.trialLevelWinEffects.steles_complete, stele.steles.sprite);
     }

@@ -73,6 +73,8 @@ public class SettingsTests : EngineTest
         Assert.Equal(0.3f, menuSource.volume);
         Assert.Equal(0.3f, seq.Sources[0].volume);
 
+        Engine.Reset(); // the music's objects end with their scene and let go of the volume
+        Assert.Null(Volume.onMusicVolumeChanged);
         Restart();
         (slider, menuSource, seq) = BuildMenuMusic();
         Assert.Equal(0.3f, slider.value);

@@ -114,7 +114,7 @@ public class ShopTests : EngineTest
     [Fact]
     public void ShopPagesThroughItemsRefusesWhatIsLackingAndBuys()
     {
-        items = new[] { Item(1, 1, 0), Item(2, 1, 1), Item(3, 5, 0) };
+        items = new[] { Item(1, 1, 0), Item(2, 1, 1), Item(3, 5, 1) };
         Gold(3);
         Engine.Build(BuildShop);
         Engine.Step();
@@ -140,7 +140,9 @@ public class ShopTests : EngineTest
         Assert.Equal(Lacking, Get<Image>(shop, "m_RequiredGoldIcon").color);
         Assert.False(right.gameObject.activeSelf);
 
-        Click(left); Click(left);
+        Click(left); // back to lacking only trials: the gold shows as met
+        Assert.Equal(Color.white, Get<Image>(shop, "m_RequiredGoldIcon").color);
+        Click(left);
         Click(buy);
         Assert.Same(items[0], bought);
         Assert.Equal(2, ShopManager.instance.GetAvailableGold());

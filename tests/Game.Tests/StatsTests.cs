@@ -186,6 +186,11 @@ public class StatsTests : EngineTest, IDisposable
         Assert.Equal("4", sign.textMesh.text);
         RunPastEnd(player);
         Assert.Equal("3", sign.textMesh.text);
+
+        UnityEngine.Object.Destroy(sign.gameObject); // its scene is unloaded: the gold count no longer reaches it
+        Engine.Step();
+        var listeners = (System.Delegate)typeof(StatsTracker).GetField("OnGoldMedalCountChangedEvent", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+        Assert.DoesNotContain(listeners.GetInvocationList(), d => ReferenceEquals(d.Target, sign));
     }
 
     [Fact]
