@@ -8,18 +8,16 @@ namespace Tutorial
 
         public event Action onTriggerEnter;
         /// <summary>
-        /// Fires only for colliders tagged Player and only when there is a subscriber.
+        /// Fires only for colliders tagged Player, only when there is a subscriber, and once.
         /// </summary>
         public void OnTriggerEnter(Collider other)
         {
-            if (other.CompareTag("Player"))
+            // OnTriggerEnter still reaches a disabled component, so the check is made here.
+            if (enabled && other.CompareTag("Player"))
             {
                 if (onTriggerEnter != null)
                 {
                     onTriggerEnter();
-                    // Disabling the component does not stop OnTriggerEnter from being called, so
-                    // repeat entries can still raise the event. Handlers guard with their own
-                    // flags.
                     enabled = false;
                 }
             }

@@ -63,12 +63,14 @@ namespace Tutorial
 
         private void OnTriggerGrabInstruction()
         {
-            if (_isInTutorial)
+            // The hint shows for the first grab trigger entered only.
+            if (_isInTutorial || !_firstGrab)
             {
                 return;
             }
             Player.Current.GolemConfig.grabAttack.unlocked = true;
             _isInTutorial = true;
+            _firstGrab = false;
             filterDisplayer.ShowGrabFilter(golemTransform, targetForGrab);
             SlowdownTime();
             controlAnimatorSettings.resetBlocked = true;         

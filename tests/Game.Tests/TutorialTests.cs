@@ -89,6 +89,7 @@ public class TutorialTests : EngineTest
         {
             BuildGolem();
             tuto = Tutorial<Level1Dot5>(2f);
+            tuto.colliderGrabInstruction.Add(Trigger(4f));
             tuto.targetForGrab.position = new Vector3(3f, 1f, 0f);
         });
         var grab = golem.GolemConfig.grabAttack;
@@ -107,6 +108,11 @@ public class TutorialTests : EngineTest
         Assert.False(tuto.grabInstruction.activeSelf);
         AssertHintShown(false);
         Assert.False(filter.background.enabled || filter.grabEnemyReverseMask.enabled);
+
+        Engine.StepSeconds(1f); // the list's next grab trigger: the hint was learnt
+        Assert.True(golem.transform.position.x > 4f);
+        Assert.False(tuto.grabInstruction.activeSelf);
+        AssertHintShown(false);
     }
 
     [Fact]
@@ -140,6 +146,12 @@ public class TutorialTests : EngineTest
         Assert.True(tuto.joytickInstruction.activeSelf && tuto.joystickUnderGolem.enabled && filter.backgroundJoystick.enabled);
         tuto.OnSkipJoystickClicked();
         Assert.True(tuto.joytickLineAfter.activeSelf && !tuto.joytickInstruction.activeSelf);
+        AssertHintShown(false);
+
+        golem.transform.position = Vector3.zero; // back through the triggers: each hint came once
+        Engine.StepSeconds(1.2f);
+        Assert.True(golem.transform.position.x > 4f);
+        Assert.False(tuto.rollInstruction.activeSelf || tuto.punchInstruction.activeSelf || tuto.joytickInstruction.activeSelf);
         AssertHintShown(false);
     }
 
