@@ -173,7 +173,8 @@ public class SwipeGesture : InputGesture {
                     {
                         if (touch.fingerId == _fingerId)
                         {
-                            // A canceled touch ends the swipe too. Cleared before OnSwipeEnd, so a handler may start tracking again.
+                            // A canceled touch ends the swipe too. Cleared before OnSwipeEnd, so a
+                            // handler may start tracking again.
                             _fingerId = -1;
 
                             if (OnSwipeEnd != null)
