@@ -47,7 +47,7 @@ public class GolemOnDeath : MonoBehaviour
         m_CharacterAttackUserControl.enabled = false;
         m_Animator.SetTrigger(m_DeathAnimTrigger);
         // Camera follow stops so the view stays where the golem died.
-        CameraFollow cameraFollow = Singleton<CameraManager>.instance.CameraFollow;
+        CameraFollow cameraFollow = CameraManager.instance.CameraFollow;
         if (cameraFollow != null){
             cameraFollow.enabled = false;
         }

@@ -7,7 +7,7 @@ using UnityEngine;
 public class GroundTest : MonoBehaviour
 {
     public float raycastLength = 0.2f;
-    public UnityEngine.Animator animator;
+    public Animator animator;
     public LayerMask whatIsGround;
     public BoolEvent onIsOnGroundChanged = new BoolEvent();
     public float testsPerSec = 3f;
@@ -22,7 +22,7 @@ public class GroundTest : MonoBehaviour
     {
         get
         {
-            return this.whatIsGround;
+            return whatIsGround;
         }
     }
 
@@ -30,7 +30,7 @@ public class GroundTest : MonoBehaviour
     {
         get
         {
-            return this._isOnGround;
+            return _isOnGround;
         }
     }
 
@@ -38,11 +38,11 @@ public class GroundTest : MonoBehaviour
     {
         get
         {
-            return this.testsFrequency;
+            return testsFrequency;
         }
         set
         {
-            this.testsFrequency = value;
+            testsFrequency = value;
         }
     }
 
@@ -54,51 +54,51 @@ public class GroundTest : MonoBehaviour
 
     private void Awake()
     {
-        this.cacheTransform = transform;
+        cacheTransform = transform;
         // Turns the 1-second base into a test interval; example: 3 tests per second gives about
         // 0.333 s.
-        this.testsFrequency /= this.testsPerSec;
-        this.m_AnimIsOnGroundHash = UnityEngine.Animator.StringToHash("isOnGround");
+        testsFrequency /= testsPerSec;
+        m_AnimIsOnGroundHash = Animator.StringToHash("isOnGround");
     }
 
     private void Start()
     {
-        this._isOnGround = this.animator.GetBool(this.m_AnimIsOnGroundHash);
+        _isOnGround = animator.GetBool(m_AnimIsOnGroundHash);
     }
 
     private void Update()
     {
         // TestsEnabled defaults to false, so nothing is tested until a caller turns it on.
-        if (!this.TestsEnabled)
+        if (!TestsEnabled)
         {
             return;
         }
-        if (this.testsFrequency > 0f)
+        if (testsFrequency > 0f)
         {
-            this.timer -= Time.deltaTime;
-            if (this.timer > 0f)
+            timer -= Time.deltaTime;
+            if (timer > 0f)
             {
                 return;
             }
-            this.timer = this.testsFrequency;
+            timer = testsFrequency;
         }
-        this.CheckGroundRaycast();
+        CheckGroundRaycast();
     }
 
     public void CheckGroundRaycast()
     {
         var startOffset = 0.1f;
-        var origin = this.cacheTransform.position;
+        var origin = cacheTransform.position;
         origin.y += startOffset;
 
-        Debug.DrawLine(origin, this.cacheTransform.position + (-Vector3.up) * (raycastLength + startOffset), Color.white, 0.5f);
+        Debug.DrawLine(origin, cacheTransform.position + (-Vector3.up) * (raycastLength + startOffset), Color.white, 0.5f);
         RaycastHit hit;
         // The ray starts 0.1 above the pivot and is lengthened by the same amount, so it still
         // reaches raycastLength below the pivot.
-        bool raycastHit = Physics.Raycast(origin, -Vector3.up, out hit, raycastLength + startOffset, (int)this.whatIsGround);
+        bool raycastHit = Physics.Raycast(origin, -Vector3.up, out hit, raycastLength + startOffset, whatIsGround);
         // The hit must be on a ground layer and also carry the "Ground" tag.
         bool currentlyOnGround = raycastHit && hit.collider.CompareTag("Ground");
-        this.SetIsOnGround(currentlyOnGround);
+        SetIsOnGround(currentlyOnGround);
     }
 
     /// <summary>
@@ -106,14 +106,14 @@ public class GroundTest : MonoBehaviour
     /// </summary>
     public void SetIsOnGround(bool isOnGround)
     {
-        if (isOnGround != this._isOnGround)
+        if (isOnGround != _isOnGround)
         {
-            this.onIsOnGroundChanged.Invoke(isOnGround);
-            this._isOnGround = isOnGround;
+            onIsOnGroundChanged.Invoke(isOnGround);
+            _isOnGround = isOnGround;
         }
-        if (this.animator.isActiveAndEnabled)
+        if (animator.isActiveAndEnabled)
         {
-            this.animator.SetBool(this.m_AnimIsOnGroundHash, isOnGround);
+            animator.SetBool(m_AnimIsOnGroundHash, isOnGround);
         }
     }
 
@@ -122,11 +122,11 @@ public class GroundTest : MonoBehaviour
     /// </summary>
     public void SetNextTestDelay(float time)
     {
-        this.timer = time;
+        timer = time;
     }
 
     public void TestNow()
     {
-        this.CheckGroundRaycast();
+        CheckGroundRaycast();
     }
 }

@@ -14,11 +14,11 @@ public class Health : MonoBehaviour
     [SerializeField]
     private float regenerationHealthPerSecond = 4f;
 
-    [HeaderAttribute("Regeneration")]
+    [Header("Regeneration")]
     [SerializeField]
     private bool autoRegenerate;
 
-    [HeaderAttribute("Debug")]
+    [Header("Debug")]
     public bool invincible;
 
     public FloatEvent onHealthChanged = new FloatEvent();
@@ -33,7 +33,7 @@ public class Health : MonoBehaviour
 
     public bool IsFull{
         get{
-            return this.currentHealth == this.maxHealth;
+            return currentHealth == maxHealth;
         }
     }
 
@@ -132,7 +132,7 @@ public class Health : MonoBehaviour
    
     public void SetRegenerationEnabled(bool enabled)
     {
-        this.regenerationEnabled = enabled;
+        regenerationEnabled = enabled;
     }
 
     private void OnDestroy()

@@ -21,6 +21,6 @@ public static class MathUtils
     /// </summary>
     public static float Round(float value, float round = 0.1f)
     {
-        return Mathf.Round(value * 1f / round) * round;
+        return Mathf.Round(value / round) * round;
     }
 }

@@ -16,7 +16,7 @@ public class MusicPlayer : MonoBehaviour
     /// <summary>
     /// Waits one physics step before starting, then plays each part to its end before the next.
     /// </summary>
-    public System.Collections.IEnumerator Play()
+    public IEnumerator Play()
     {
         yield return new WaitForFixedUpdate();
         do

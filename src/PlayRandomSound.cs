@@ -22,7 +22,7 @@ public class PlayRandomSound : Action
 
     public override void OnStart()
     {
-        var currentGameObject = base.GetDefaultGameObject(targetGameObject.Value);
+        var currentGameObject = GetDefaultGameObject(targetGameObject.Value);
         // Components are fetched again only when the target object changes.
         if (currentGameObject != prevGameObject)
         {

@@ -20,7 +20,7 @@ public class PlaySuicideBomberSound : Action
 
     public override void OnStart()
     {
-        var currentGameObject = base.GetDefaultGameObject(targetGameObject.Value);
+        var currentGameObject = GetDefaultGameObject(targetGameObject.Value);
         if (currentGameObject != prevGameObject)
         {
             audioSource = currentGameObject.GetComponent<AudioSource>();

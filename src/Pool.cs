@@ -30,7 +30,7 @@ public class Pool
         }
         else
         {
-            go = (GameObject)Object.Instantiate(m_Prefab);
+            go = Object.Instantiate(m_Prefab);
             Pooled pooled = go.GetComponent<Pooled>();
             if (pooled == null)
             {

@@ -53,7 +53,7 @@ public class ShopDisplayer : MonoBehaviour {
     public void Awake()
     {
         // Subscribes to a singleton event and never unsubscribes.
-        Singleton<ShopManager>.instance.OnItemBought += OnItemBought;
+        ShopManager.instance.OnItemBought += OnItemBought;
 
         if (m_InventoryDisplayer == null)
         {
@@ -79,7 +79,7 @@ public class ShopDisplayer : MonoBehaviour {
     {
         DisplayMoney();
 
-        List<ItemSO> availableItems = Singleton<ShopManager>.instance.AvailableItems;
+        List<ItemSO> availableItems = ShopManager.instance.AvailableItems;
         // Clamps the index after arrow clicks or a shrinking item list. With an empty list the
         // clamp gives -1, which is why the count is checked before indexing.
         m_CurrentItemIndex = Mathf.Clamp(m_CurrentItemIndex, 0, availableItems.Count - 1);
@@ -106,7 +106,7 @@ public class ShopDisplayer : MonoBehaviour {
     private void RefreshNavigationButtons()
     {
         m_LeftArrowButton.gameObject.SetActive(m_CurrentItemIndex > 0);
-        m_RightArrowButton.gameObject.SetActive(m_CurrentItemIndex < Singleton<ShopManager>.instance.AvailableItems.Count - 1);
+        m_RightArrowButton.gameObject.SetActive(m_CurrentItemIndex < ShopManager.instance.AvailableItems.Count - 1);
     }
 
     private void DisplayItemPanel()
@@ -117,7 +117,7 @@ public class ShopDisplayer : MonoBehaviour {
 
     private void DisplayMoney()
     {
-        m_GoldAmountText.text = Singleton<ShopManager>.instance.GetAvailableGold().ToString();
+        m_GoldAmountText.text = ShopManager.instance.GetAvailableGold().ToString();
         m_TrialsAmountText.text = DataManager.GetCompletedTrialLevelCount().ToString();
     }
 
@@ -138,7 +138,7 @@ public class ShopDisplayer : MonoBehaviour {
 
     private void UpdateBuyRequirements()
     {
-        bool hasEnoughMoney = Singleton<ShopManager>.instance.GetAvailableGold() >= m_DisplayedItem.Price;
+        bool hasEnoughMoney = ShopManager.instance.GetAvailableGold() >= m_DisplayedItem.Price;
         bool hasCompleteEnoughTrial = DataManager.GetCompletedTrialLevelCount() >= m_DisplayedItem.TrialsRequired;
 
         // The lock colour is applied per requirement, and each met one shows in its normal colour.
@@ -210,7 +210,7 @@ public class ShopDisplayer : MonoBehaviour {
     {
         if (m_DisplayedItem != null)
         {
-            Singleton<ShopManager>.instance.BuyItem(m_DisplayedItem);
+            ShopManager.instance.BuyItem(m_DisplayedItem);
         }
     }
 

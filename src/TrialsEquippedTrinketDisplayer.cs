@@ -31,10 +31,10 @@ public class TrialsEquippedTrinketDisplayer : MonoBehaviour
 
     void OnHideEquippedTrinketEvent()
     {
-        if(Singleton<InventoryManager>.instance.EquippedItem != null)
+        if(InventoryManager.instance.EquippedItem != null)
         {
             m_TrinketPanel.SetActive(true);
-            m_TrinketIcon.sprite = Singleton<InventoryManager>.instance.EquippedItem.Sprite;
+            m_TrinketIcon.sprite = InventoryManager.instance.EquippedItem.Sprite;
 
             // The "NoTrinketAllowed" trigger plays only on the first attempt, with no restarts.
             if (MainMenu.LevelManager.Instance.NbRestart == 0)

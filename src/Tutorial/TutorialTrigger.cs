@@ -75,14 +75,14 @@ namespace Tutorial
 
         void SlowdownTime()
         {
-            // High priority with -1 as the last argument; the matching reset below uses the same
-            // priority so it can release the slowdown.
-            TimeManager.instance.SetTimeScale(0.025f, TimeManager.AccessPriority.High, -1f);
+            // High priority; the matching reset below uses the same priority so it can release the
+            // slowdown.
+            TimeManager.instance.SetTimeScale(0.025f, TimeManager.AccessPriority.High);
         }
 
         void ResetTimeScale()
         {
-            TimeManager.instance.ResetTimeScale(TimeManager.AccessPriority.High, 0.0f);
+            TimeManager.instance.ResetTimeScale(TimeManager.AccessPriority.High);
         }
     }
 }
