@@ -12,7 +12,7 @@ public class GlobalLeaderboard
         _leaderboard = leaderboard;
     }
 
-    public void OnLevelCompleted(int value)
+    public void OnLevelCompleted(int levelId)
     {
         // Only a player whose max level reached is exactly 40 posts the summed best time.
         int maxLevelReached = DataManager.GetMaxLevelReached();

@@ -13,21 +13,21 @@ public class LevelLeaderboards
         _leaderboards = new Dictionary<int, string>();
     }
 
-    public void RegisterLeaderboard(string id, int value)
+    public void RegisterLeaderboard(string id, int levelId)
     {
-        _leaderboards.Add(value, id);
+        _leaderboards.Add(levelId, id);
     }
 
     /// <summary>
     /// Posts this level's best time in milliseconds, but only for levels that have a registered
     /// leaderboard.
     /// </summary>
-    public void OnLevelCompleted(int value)
+    public void OnLevelCompleted(int levelId)
     {
         string leaderboardId;
-        if (_leaderboards.TryGetValue(value, out leaderboardId))
+        if (_leaderboards.TryGetValue(levelId, out leaderboardId))
         {
-            DataManager.LevelData levelData = DataManager.GetLevelData(value);
+            DataManager.LevelData levelData = DataManager.GetLevelData(levelId);
             _socialManager.UpdateLeaderboard(leaderboardId, (long)(levelData.BestTime * 1000f));
         }
     }

@@ -24,15 +24,15 @@ public class LevelTimeDisplayer : MonoBehaviour
         {
             // The format "000.00" gives, for example, 12.345 → "012.35", split into "012" and
             // "35"; this relies on a culture whose decimal separator is '.'.
-            string[] tmp = (levelProgressionManager.EndTime - levelProgressionManager.StartTime).ToString("000.00").Split('.');
-            second.text = tmp[0];
-            milli.text = tmp[1];
+            string[] timeParts = (levelProgressionManager.EndTime - levelProgressionManager.StartTime).ToString("000.00").Split('.');
+            second.text = timeParts[0];
+            milli.text = timeParts[1];
         }
         else if (levelProgressionManager.StartTime != 0)
         {
-            string[] tmp = (Time.time - levelProgressionManager.StartTime).ToString("000.00").Split('.');
-            second.text = tmp[0];
-            milli.text = tmp[1];
+            string[] timeParts = (Time.time - levelProgressionManager.StartTime).ToString("000.00").Split('.');
+            second.text = timeParts[0];
+            milli.text = timeParts[1];
         }
     }
 }

@@ -24,10 +24,10 @@ public class LevelTrialUnlock : MonoBehaviour
 
     public void Start()
     {
-        int tmp = MainMenu.LevelManager.Instance.LevelMax;
+        int levelMax = MainMenu.LevelManager.Instance.LevelMax;
 
         // The button shows once the highest reached level is at most one below the unlock id.
-        if (tmp + 1 >= levelIdForUnlock)
+        if (levelMax + 1 >= levelIdForUnlock)
         {
             button.SetActive(true);
         }

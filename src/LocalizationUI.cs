@@ -17,9 +17,9 @@ public class LocalizationUI : MonoBehaviour
     {
         // Find returns null when no item matches the selected language, and the next line then
         // throws.
-        var tmp = localizationItems.Find(i => i.id == Localization.SelectedLanguageId);
-        tmp.outline.enabled = true;
-        _currentLocalizationItem = tmp;
+        var selectedItem = localizationItems.Find(i => i.id == Localization.SelectedLanguageId);
+        selectedItem.outline.enabled = true;
+        _currentLocalizationItem = selectedItem;
     }
 
     public void OnLocalizationItemClicked(LocalizationItem item)

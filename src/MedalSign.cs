@@ -55,11 +55,11 @@ public class MedalSign : MonoBehaviour
         textMesh.text = t;
         textMesh2.text = t;
 
-        int tmp = MainMenu.LevelManager.Instance.LevelMax;
+        int levelMax = MainMenu.LevelManager.Instance.LevelMax;
 
         // The sign stays while either medals or level progress is short, and hides only when both
         // are met.
-        if (medalCount < requiredMedals || tmp < lockedLevelId)
+        if (medalCount < requiredMedals || levelMax < lockedLevelId)
         {
             gameObject.SetActive(true);
         }

@@ -5,7 +5,7 @@ using UnityEngine;
 public class SocialManager : MonoBehaviour
 {
     private static SocialManager _instance;
-    private bool _authenticate = false;
+    private bool _authenticated = false;
 
     private List<IncrementalAchievementsBuffer> _incrementalAchievements;
 
@@ -22,11 +22,11 @@ public class SocialManager : MonoBehaviour
 
     public void Start()
     {
-        Social.localUser.Authenticate((bool authenticate) =>
+        Social.localUser.Authenticate((bool success) =>
         {
-            if (authenticate)
+            if (success)
             {
-                _authenticate = true;
+                _authenticated = true;
 #if PLATFORM_STANDALONE || UNITY_ANDROID
                 SetupAndroid();
 #elif UNITY_IOS
@@ -35,35 +35,35 @@ public class SocialManager : MonoBehaviour
             }
             else
             {
-                _authenticate = false;
+                _authenticated = false;
             }
         });
     }
 
     public void SendAchievementUpdate(string id, int value)
     {
-        if (!_authenticate) return;
+        if (!_authenticated) return;
 
         GooglePlayGames.PlayGamesPlatform.Instance.IncrementAchievement(id, value, (bool success) => { });
     }
 
     public void SendAchievementValidation(string id)
     {
-        if (!_authenticate) return;
+        if (!_authenticated) return;
 
         Social.ReportProgress(id, 100.0f, (bool success) => { });
     }
 
     public void UpdateLeaderboard(string id, long score)
     {
-        if (!_authenticate) return;
+        if (!_authenticated) return;
 
         Social.ReportScore(score, id, (bool success) => { });
     }
 
     public void UpdateProgress()
     {
-        if (!_authenticate) return;
+        if (!_authenticated) return;
 
         foreach (var achievement in _incrementalAchievements)
         {

@@ -21,8 +21,8 @@ public class TimeDistortionOnHitCount : MonoBehaviour
 		{
 			// A distortionValue of 0.7 gives time scale 0.3. Values above 0.9 stop at 0.1, and the
 			// result is rounded to tenths.
-			float roundedDistortionValue = MathUtils.Round( Mathf.Max(1 - distortionValue, 0.1f), 0.1f);
-			TimeManager.instance.SetTimeScale (roundedDistortionValue, TimeManager.AccessPriority.High, distortionDuration);
+			float roundedTimeScale = MathUtils.Round( Mathf.Max(1 - distortionValue, 0.1f), 0.1f);
+			TimeManager.instance.SetTimeScale (roundedTimeScale, TimeManager.AccessPriority.High, distortionDuration);
 		}
 	}
 }

@@ -14,17 +14,17 @@ public class ZoneLeaderboards
         _leaderboards = new Dictionary<int, string>();
     }
 
-    public void RegisterLeaderboard(string id, int value)
+    public void RegisterLeaderboard(string id, int zoneId)
     {
-        _leaderboards.Add(value, id);
+        _leaderboards.Add(zoneId, id);
     }
 
-    public void OnLevelCompleted(int value)
+    public void OnLevelCompleted(int levelId)
     {
         // Ids up to 40 index the main level list directly; larger ids are looked up among the
         // trial levels by levelId. If no trial level matches, level is null and the next line
         // throws.
-        Level level = value <= 40 ? LevelManager.Instance.levels[value] : LevelManager.Instance.trialLevels.Find(x => x.levelId == value);
+        Level level = levelId <= 40 ? LevelManager.Instance.levels[levelId] : LevelManager.Instance.trialLevels.Find(x => x.levelId == levelId);
 
         string leaderboardId;
         float bestTime;

@@ -172,7 +172,7 @@ namespace MainMenu
             // Restored here because a pause panel or game over may have left timeScale at 0.
             Time.timeScale = 1;
             // The name is taken before unloading so the same scene can be reloaded.
-            string s = _currentLevel.name;
+            string sceneName = _currentLevel.name;
             UnloadCurrentLevel();
             SceneManager.SetActiveScene(_mainMenu);
             levelVictory.gameObject.SetActive(false);
@@ -182,7 +182,7 @@ namespace MainMenu
             DataManager.LevelData data = DataManager.GetLevelData(_lastLevel.levelId);
             LevelProgressionSceneTraveler.Set(_lastLevel, data);
 
-            StartCoroutine(Load(s));
+            StartCoroutine(Load(sceneName));
         }
 
         /// <summary>
@@ -196,12 +196,12 @@ namespace MainMenu
             DataManager.LevelData data = DataManager.GetLevelData(level.levelId);
             LevelProgressionSceneTraveler.Set(level, data);
 
-            string s = _currentLevel.name;
-            SceneManager.UnloadScene(s);
+            string sceneName = _currentLevel.name;
+            SceneManager.UnloadScene(sceneName);
             SceneManager.SetActiveScene(_mainMenu);
 
-            var loadSceneAsync = SceneManager.LoadSceneAsync(s, LoadSceneMode.Additive);
-            _currentLevel = SceneManager.GetSceneByName(s);
+            var loadSceneAsync = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
+            _currentLevel = SceneManager.GetSceneByName(sceneName);
             loadSceneAsync.allowSceneActivation = true;
         }
 
@@ -343,10 +343,10 @@ namespace MainMenu
         {
             // Levels with requiredGoldMedalCount above the gold count are refused; the panel shows
             // how many are missing, e.g. need 10 with 7 gives 3.
-            int challengeCount = _medals[2];
-            if (challengeCount < level.requiredGoldMedalCount)
+            int goldMedalCount = _medals[2];
+            if (goldMedalCount < level.requiredGoldMedalCount)
             {
-                notEnoughMedalsPanel.Show(level.requiredGoldMedalCount - challengeCount);
+                notEnoughMedalsPanel.Show(level.requiredGoldMedalCount - goldMedalCount);
                 return;
             }
 

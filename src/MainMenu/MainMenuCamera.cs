@@ -89,12 +89,12 @@ namespace MainMenu
             // 2.1653. For example, an aspect of 1.7778 gives about 0.536. Lerp clamps the factor,
             // so narrower or wider screens use the nearest end point.
             const float k_thresholdRange = sixteenNine - fourThree;
-            float x = (_camera.aspect - fourThree) / k_thresholdRange;
+            float aspectBlend = (_camera.aspect - fourThree) / k_thresholdRange;
 
             // Zones store one camera point per aspect extreme, and the position is blended between
             // them. The extra 4:3 offset fades out completely by the wide end.
-            Vector3 zonePoint = Vector3.Lerp(zone.fourThree, zone.sixteenNine, x);
-            Vector3 zoneOffset = Vector3.Lerp(zone.fourThreeOffset, Vector3.zero, x);
+            Vector3 zonePoint = Vector3.Lerp(zone.fourThree, zone.sixteenNine, aspectBlend);
+            Vector3 zoneOffset = Vector3.Lerp(zone.fourThreeOffset, Vector3.zero, aspectBlend);
 
             return zonePoint + zoneOffset;
         }
@@ -142,8 +142,8 @@ namespace MainMenu
                         return;
                     }
 
-                    float requiredDist = (touch.position - _startSwipePosition).magnitude;
-                    if(requiredDist < requiredDeltaDistance)
+                    float swipeDistance = (touch.position - _startSwipePosition).magnitude;
+                    if(swipeDistance < requiredDeltaDistance)
                     {
                         return;
                     }

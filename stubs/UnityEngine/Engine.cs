@@ -40,7 +40,7 @@ namespace Stubs
         /// <summary>Sets the touches that Input reports for the next frame only.</summary>
         public static void SetTouches(params Touch[] touches) { Touches = touches; }
 
-        public static void SetScreen(int width, int height, float dpi) { Screen.m_Width = width; Screen.m_Height = height; Screen.m_Dpi = dpi; }
+        public static void SetScreen(int width, int height, float dpi) { Screen.s_Width = width; Screen.s_Height = height; Screen.s_Dpi = dpi; }
 
         /// <summary>Runs a builder as a scene load does: Awake and OnEnable wait until every object and link is made.</summary>
         public static void Build(Action build)
@@ -119,14 +119,14 @@ namespace Stubs
 
         // ---- messages ----
 
-        static MethodInfo Find(Type type, string name, int args)
+        static MethodInfo Find(Type type, string name, int argCount)
         {
-            string key = type.FullName + "." + name + "/" + args;
+            string key = type.FullName + "." + name + "/" + argCount;
             if (s_Methods.TryGetValue(key, out var m)) return m;
             for (var t = type; m == null && t != null && t != typeof(object); t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .Where(x => x.Name == name && x.GetParameters().Length <= 1 && !x.IsAbstract)
-                    .OrderBy(x => x.GetParameters().Length == args ? 0 : 1).FirstOrDefault();
+                    .OrderBy(x => x.GetParameters().Length == argCount ? 0 : 1).FirstOrDefault();
             return s_Methods[key] = m;
         }
 

@@ -27,11 +27,11 @@ namespace UnityEngine
 
     public static class Screen
     {
-        internal static int m_Width = 1920, m_Height = 1080;
-        internal static float m_Dpi = 320f;
-        public static int width { get { return m_Width; } }
-        public static int height { get { return m_Height; } }
-        public static float dpi { get { return m_Dpi; } }
+        internal static int s_Width = 1920, s_Height = 1080;
+        internal static float s_Dpi = 320f;
+        public static int width { get { return s_Width; } }
+        public static int height { get { return s_Height; } }
+        public static float dpi { get { return s_Dpi; } }
     }
 
     public class Camera : Behaviour

@@ -26,7 +26,7 @@ namespace BehaviorDesigner.Runtime.Tasks.GolemRage.UnityCharacterController
         private Transform navMeshTransform;
         private Transform destinationTransform;
 
-        private Transform offetToDestinationTransform;
+        private Transform offsetToDestinationTransform;
 
         private float waitForRefresh = 0f;
         private bool hasDestination = false;
@@ -46,7 +46,7 @@ namespace BehaviorDesigner.Runtime.Tasks.GolemRage.UnityCharacterController
             {
                 navMeshTransform = navMeshAgent.transform;
                 destinationTransform = destinationObject.Value.transform;
-                offetToDestinationTransform = offsetToDestination.Value.transform;
+                offsetToDestinationTransform = offsetToDestination.Value.transform;
             }
         }
 
@@ -77,7 +77,7 @@ namespace BehaviorDesigner.Runtime.Tasks.GolemRage.UnityCharacterController
                 
                 if (waitForRefresh <= 0f)
                 {
-                    Vector3 offsetToDest = destinationTransform.position - offetToDestinationTransform.position;
+                    Vector3 offsetToDest = destinationTransform.position - offsetToDestinationTransform.position;
                     SetDestination(navMeshTransform.position + offsetToDest);
                     if (lookAtDestination.Value)
                         FaceTarget(destinationTransform.position);

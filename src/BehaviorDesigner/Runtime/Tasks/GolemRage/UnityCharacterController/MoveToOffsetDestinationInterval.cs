@@ -25,7 +25,7 @@ namespace BehaviorDesigner.Runtime.Tasks.GolemRage.UnityCharacterController
 
         private Transform navMeshTransform = null;
         private Transform destinationTransform = null;
-        private Transform offetToDestinationTransform = null;
+        private Transform offsetToDestinationTransform = null;
         private float waitForInterval = 0f;
         private bool moving = false;
 
@@ -38,7 +38,7 @@ namespace BehaviorDesigner.Runtime.Tasks.GolemRage.UnityCharacterController
             {
                 navMeshTransform = navMeshAgent.transform;
                 destinationTransform = destinationObject.Value.transform;
-                offetToDestinationTransform = offsetToDestination.Value.transform;
+                offsetToDestinationTransform = offsetToDestination.Value.transform;
             }
         }
 
@@ -64,7 +64,7 @@ namespace BehaviorDesigner.Runtime.Tasks.GolemRage.UnityCharacterController
                 {
                     // For example, destination (10,0,0) and reference (4,0,0) move the agent +6 on
                     // x from where it stands.
-                    Vector3 offsetToDest = destinationTransform.position - offetToDestinationTransform.position;
+                    Vector3 offsetToDest = destinationTransform.position - offsetToDestinationTransform.position;
                     SetDestination(navMeshTransform.position + offsetToDest);
                     waitForInterval = refreshInterval.Value;
                     moving = true;

@@ -22,8 +22,8 @@ namespace BehaviorDesigner.Runtime.Tasks.GolemRage.UnityCharacterController
         {
             // spawnPosition is read when the task runs, so subclasses can adjust it before calling
             // this.
-            GameObject beamgunInstance = Pools.GetFromPool(objectToSpawn.Value);
-            Transform transformObj = beamgunInstance.transform;
+            GameObject spawnedInstance = Pools.GetFromPool(objectToSpawn.Value);
+            Transform transformObj = spawnedInstance.transform;
             transformObj.position = spawnPosition.Value;
             transformObj.rotation = spawnRotation;
         
