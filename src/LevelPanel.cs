@@ -60,15 +60,15 @@ public class LevelPanel : MonoBehaviour
 		// A faster best time lights every tier at or below it, e.g. a gold time lights all three.
 		if (data.BestTime < level.timeThreeStar)
 		{
-			levelInfo[2].image.color = new Color(1f, 1f, 1f, 1);
+			levelInfo[2].image.color = Color.white;
 		}
 		if (data.BestTime < level.timeTwoStar)
 		{
-			levelInfo[1].image.color = new Color(1f, 1f, 1f, 1);
+			levelInfo[1].image.color = Color.white;
 		}
 		if (data.BestTime < level.timeOneStar)
 		{
-			levelInfo[0].image.color = new Color(1f, 1f, 1f, 1);
+			levelInfo[0].image.color = Color.white;
 		}
 	}
 }

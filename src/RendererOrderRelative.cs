@@ -20,7 +20,7 @@ public class RendererOrderRelative : MonoBehaviour
         if (autoOffset)
         {
             // The offset comes from local z times 100, so z = 0.03 gives an offset of 3.
-            offset = Mathf.RoundToInt(transform.localPosition.z*100);
+            offset = Mathf.RoundToInt(transform.localPosition.z * RendererAutoSortingOrder.ZSortingFactor);
         }
 
         if (sortOnce)

@@ -43,9 +43,9 @@ public class EnemyTests : EngineTest
 
 	static void Add(BehaviorTree tree, params Task[] tasks) { foreach (Task task in tasks) tree.AddTask(task); }
 
-	static T N<T>(string name) where T : SharedVariable, new() { return new T { Name = name }; }
-	static SharedBool Facing() { return N<SharedBool>("facingRight"); }
-	static SharedGameObject Self() { return N<SharedGameObject>("self"); }
+	static T Named<T>(string name) where T : SharedVariable, new() { return new T { Name = name }; }
+	static SharedBool Facing() { return Named<SharedBool>("facingRight"); }
+	static SharedGameObject Self() { return Named<SharedGameObject>("self"); }
 	static object Var(BehaviorTree tree, string name) { return tree.GetVariable(name).GetValue(); }
 
 	static Transform Active(string name) { return System.Array.Find(Object.FindObjectsOfType<Transform>(), t => t.name == name); }
@@ -127,7 +127,7 @@ public class EnemyTests : EngineTest
 			tree.SetVariableValue("bodyFacingRight", false);
 			tree.GetComponent<NavMeshAgent>().SetDestination(new Vector3(3, 0, 0));
 			Add(tree, new FaceTarget2D { bodyGameObject = tree.gameObject, targetToLookAt = golem, flipScriptObj = Self(), facingRight = Facing() },
-				new FaceDestination2D { bodyGameObject = body, navMeshAgent = tree.GetComponent<NavMeshAgent>(), facingRight = N<SharedBool>("bodyFacingRight") });
+				new FaceDestination2D { bodyGameObject = body, navMeshAgent = tree.GetComponent<NavMeshAgent>(), facingRight = Named<SharedBool>("bodyFacingRight") });
 		});
 		// The tree runs every frame: a turn happens once, not back and forth.
 		Engine.Step(3);
@@ -148,10 +148,10 @@ public class EnemyTests : EngineTest
 		BehaviorTree tree = null;
 		Engine.Build(() =>
 		{
-			tree = Enemy(0, new Reload { reloading = N<SharedBool>("reloading"), reloadTime = 1f },
-				new AsyncTimeCountdownToZero { floatVariable = N<SharedFloat>("asyncTimer") },
-				new CountdownToZero { floatVariable = N<SharedFloat>("timer") },
-				new PartialWait { totalWait = N<SharedFloat>("totalWait"), partialWait = 1f }, mark);
+			tree = Enemy(0, new Reload { reloading = Named<SharedBool>("reloading"), reloadTime = 1f },
+				new AsyncTimeCountdownToZero { floatVariable = Named<SharedFloat>("asyncTimer") },
+				new CountdownToZero { floatVariable = Named<SharedFloat>("timer") },
+				new PartialWait { totalWait = Named<SharedFloat>("totalWait"), partialWait = 1f }, mark);
 			tree.SetVariableValue("reloading", false);
 			tree.SetVariableValue("asyncTimer", 1f);
 			tree.SetVariableValue("timer", 1f);
@@ -199,7 +199,7 @@ public class EnemyTests : EngineTest
 				new SetColliderMaterial { colliderObj = enemy, physMaterial = ice },
 				new SetGameObjectLayer { obj = enemy, layer = "Enemy" },
 				new SetReactToAttackFilter { reactToAttack = enemy.AddComponent<ReactToAttack>(), filterObj = filter },
-				new StoreGameObjectPosition { obj = golem, targetVector = N<SharedVector3>("golemPosition") },
+				new StoreGameObjectPosition { obj = golem, targetVector = Named<SharedVector3>("golemPosition") },
 				// Towards the golem: the enemy turns left, the body is pushed 5 that way.
 				new AddImpulseForce { rigidbodyObj = other, force = new Vector3(5, 0, 0), facingRight = Facing(), flipScriptObj = Self(), moveInTargetDirection = true, currentTarget = golem },
 				new Mark { Hold = true });
@@ -303,7 +303,7 @@ public class EnemyTests : EngineTest
 			GameObject muzzle = At(0, 1, 0, "muzzle");
 			muzzle.transform.SetParent(tree.transform);
 			// The tree shoots every frame it can.
-			Add(tree, new ShootProjectile { shooterBody = Self(), targetToShoot = golem.gameObject, isFacingRight = Facing(), flipScriptObj = Self(), projectilePrefab = prefab, shootStartPositionTransform = muzzle.transform, projectileInstance = N<SharedGameObject>("projectile") });
+			Add(tree, new ShootProjectile { shooterBody = Self(), targetToShoot = golem.gameObject, isFacingRight = Facing(), flipScriptObj = Self(), projectilePrefab = prefab, shootStartPositionTransform = muzzle.transform, projectileInstance = Named<SharedGameObject>("projectile") });
 		});
 		// Listeners go on the pool's first instance, given back for the tree to shoot.
 		GameObject rock = Pools.GetFromPool(prefab);
@@ -349,7 +349,7 @@ public class EnemyTests : EngineTest
 			body.useGravity = false;
 			body.velocity = new Vector3(-2, 0, 0);
 			prefab.AddComponent<ProjectileAttack>().Projectile.speed = 10f;
-			tree = Enemy(0, new ShootProjectile { shooterBody = Self(), targetToShoot = N<SharedGameObject>("target"), isFacingRight = Facing(), flipScriptObj = Self(), projectilePrefab = prefab, shootStartPositionTransform = At(0, 0, 0, "muzzle").transform, anticipateTargetMoves = true });
+			tree = Enemy(0, new ShootProjectile { shooterBody = Self(), targetToShoot = Named<SharedGameObject>("target"), isFacingRight = Facing(), flipScriptObj = Self(), projectilePrefab = prefab, shootStartPositionTransform = At(0, 0, 0, "muzzle").transform, anticipateTargetMoves = true });
 			// A post standing still is the first target.
 			GameObject post = At(6, 0, 0, "post");
 			post.AddComponent<Rigidbody>().isKinematic = true;

@@ -170,7 +170,7 @@ public class LevelFlowTests : EngineTest
         return ((Text)typeof(NotificationPanel).GetField(field, own).GetValue(panel)).text;
     }
 
-    // ---- jobs ----
+    // ---- flows ----
 
     [Fact]
     public void NewGameRunsLevelOneToVictorySavesItAndPopsLevelTwoOnTheMap()

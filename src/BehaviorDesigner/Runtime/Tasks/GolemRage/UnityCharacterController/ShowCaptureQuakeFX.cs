@@ -13,7 +13,7 @@ namespace BehaviorDesigner.Runtime.Tasks.GolemRage.UnityCharacterController
 
         public override TaskStatus OnUpdate()
         {
-            // controlPoint's pooled instance copies both position and rotation of
+            // fxPrefab's pooled instance copies both position and rotation of
             // destinationTransform; fxPrefab and destinationTransform must be set.
             GameObject fxInstance = Pools.GetFromPool(fxPrefab.Value);
             fxInstance.transform.position = destinationTransform.Value.position;
